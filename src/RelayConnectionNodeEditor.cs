@@ -1,0 +1,47 @@
+using System.Xml;
+
+using NationalInstruments.PinMapFramework.Properties;
+
+namespace NationalInstruments.PinMapFramework.Editor
+{
+    /// <summary>
+    /// Connection node editor.
+    /// </summary>
+    class RelayConnectionNodeEditor : DeletableNodeEditor
+    {
+        #region Overridden Methods
+
+        /// <summary>
+        /// Method to create the attributes of the node.
+        /// </summary>
+        /// <param name="xmlNode">Node whose attributes are to be created.</param>
+        /// <param name="insertingNewElement">Set to <see langword="True"/> if the attributes are being set on a new element being created.</param>
+        protected override void CreateAttributes(XmlNode xmlNode, bool insertingNewElement)
+        {
+            CreateAttribute(xmlNode, PinMapXmlAttributes.relay, string.Empty);
+            CreateAttribute(xmlNode, PinMapXmlAttributes.siteNumber, "0");
+            CreateAttribute(xmlNode, PinMapXmlAttributes.relayDriverModule, string.Empty);
+            CreateAttribute(xmlNode, PinMapXmlAttributes.controlLine, string.Empty);
+        }
+
+        /// <summary>
+        /// Gets the display name of the node.
+        /// </summary>
+        public override string DisplayName
+        {
+            get
+            {
+                string pin = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.relay);
+                string site = PinMapXmlFileReader.StripWhiteSpaceFromConcatenatedSiteNumberString(PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.siteNumber));
+                string relayDriverModule = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.relayDriverModule);
+                string controlLine = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.controlLine);
+
+                string description = Append(Append(pin, site, ":"), Append(relayDriverModule, controlLine, ":"), " -> ");
+                string type = TextLocalizer.GetLocalizedStringFromPropertyName(Node.LocalName);
+                return description.Length == 0 ? type : type + " {" + description + "}";
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,60 @@
+using System.Xml;
+
+namespace NationalInstruments.PinMapFramework.Editor
+{
+    class SystemConnectionNodeEditor : ConnectionEditorWithDeEmbeddingFilePath
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Constructor of the <see cref="SystemConnectionNodeEditor"/> class.
+        /// </summary>
+        /// <param name="obsoleteDeembeddingControls">
+        /// If true, the control(s) representing a de-embedding file will only be visible if the de-embedding file path attribute is not empty or the control was already visible in the UI this editing session. 
+        /// The reason for this kind of control is to put UI controls that load de-embedding files in the <see cref="Program.NIPinMapEditor"/> program into a hidden state if they are already present in the UI but not populated.
+        /// </param>
+        public SystemConnectionNodeEditor(bool obsoleteDeembeddingControls) : base(obsoleteDeembeddingControls) { }
+
+        #endregion
+
+        #region Overridden methods
+
+        protected override void Setup(bool insertingNewElement)
+        {
+            base.Setup(insertingNewElement);
+            HideField(NodeFields.DUTPin);
+            ShowField(NodeFields.SystemPin);
+        }
+
+        /// <summary>
+        /// Method to create the attributes of the node.
+        /// </summary>
+        /// <param name="xmlNode">Node whose attributes are to be created.</param>
+        /// <param name="insertingNewElement">Set to <see langword="True"/> if the attributes are being set on a new element being created.</param>
+        protected override void CreateAttributes(XmlNode xmlNode, bool insertingNewElement)
+        {
+            CreateAttribute(xmlNode, PinMapXmlAttributes.pin, string.Empty);
+            CreateAttribute(xmlNode, PinMapXmlAttributes.instrument, string.Empty);
+            CreateAttribute(xmlNode, PinMapXmlAttributes.channel, string.Empty);
+        }
+
+        /// <summary>
+        /// Gets the display name of the node.
+        /// </summary>
+        public override string DisplayName
+        {
+            get
+            {
+                string systemPin = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.pin);
+                string instrument = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.instrument);
+                string channel = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.channel);
+
+                string description = Append(systemPin, Append(instrument, channel, ":"), " -> ");
+                string type = TextLocalizer.GetLocalizedStringFromPropertyName(Node.LocalName);
+                return description.Length == 0 ? type : type + " {" + description + "}";
+            }
+        }
+
+        #endregion
+    }
+}
