@@ -1,4 +1,3 @@
-using NationalInstruments.PinMapFramework.SpecData;
 
 namespace NationalInstruments.PinMapFramework.Editor
 {

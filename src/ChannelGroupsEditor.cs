@@ -1,0 +1,12 @@
+using System.Windows.Forms;
+
+namespace NationalInstruments.PinMapFramework.Editor
+{
+    // PLACEHOLDER (helper replaces this file)
+    class ChannelGroupsEditor : UserControl
+    {
+        internal void Populate(INodeEditor nodeEditor)
+        {
+        }
+    }
+}

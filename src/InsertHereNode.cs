@@ -1,0 +1,21 @@
+using System.Xml;
+
+namespace NationalInstruments.PinMapFramework.Editor
+{
+    /// <summary>
+    /// The placeholder child, shown in italics, from which the user inserts children into its parent.
+    /// It lives only in the edited document: it is never written to the file or the XML text.
+    /// </summary>
+    class InsertHereNode : XmlElement
+    {
+        public InsertHereNode(XmlDocument document)
+            : base(string.Empty, PinMapXmlNodes.InsertHere, string.Empty, document)
+        {
+        }
+
+        public override XmlNode CloneNode(bool deep)
+        {
+            return new InsertHereNode(OwnerDocument);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace NationalInstruments.PinMapFramework.Editor
+{
+    /// <summary>
+    /// The switch topologies the editor offers.
+    /// </summary>
+    enum SwitchMode
+    {
+        Normal,
+        TerminalBased,
+        Matrix
+    }
+}
