@@ -159,6 +159,12 @@ namespace NationalInstruments.PinMapFramework.Properties
 
         #region Context menu, edit panel and field labels
 
+        internal static string Instruments => "Instruments";
+        internal static string Pins => "Pins";
+        internal static string PinGroups => "Pin Groups";
+        internal static string Sites => "Sites";
+        internal static string Relays => "Relays";
+        internal static string Connections => "Connections";
         internal static string Cut => "Cut";
         internal static string Copy => "Copy";
         internal static string Paste => "Paste";

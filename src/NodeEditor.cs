@@ -154,10 +154,15 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         #region Display
 
-        /// <summary>Gets the tree text of the node: by default its localized element name.</summary>
+        /// <summary>Gets the tree text of the node: by default its name, if it has one, and its localized element name.</summary>
         public virtual string DisplayName
         {
-            get { return TextLocalizer.GetLocalizedStringFromPropertyName(Node.LocalName); }
+            get
+            {
+                string name = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.name);
+                string elementName = TextLocalizer.GetLocalizedStringFromPropertyName(Node.LocalName);
+                return name.Length > 0 ? name + " {" + elementName + "}" : elementName;
+            }
         }
 
         /// <summary>Gets the text of the placeholder from which children are inserted; null when none can be.</summary>

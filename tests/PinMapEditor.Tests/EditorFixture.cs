@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using NationalInstruments.PinMapFramework.Editor;
+
+namespace PinMapEditor.Tests
+{
+    /// <summary>
+    /// Opens the editor, as the program does, on a pin map file written from the given XML text.
+    /// </summary>
+    sealed class EditorFixture : IDisposable
+    {
+        public EditorFixture(string xml)
+        {
+            FilePath = Path.Combine(Path.GetTempPath(), "PinMapEditorTests", Guid.NewGuid() + ".pinmap");
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+            File.WriteAllText(FilePath, xml);
+            Editor = new NationalInstruments.PinMapFramework.Editor.PinMapEditor(FilePath, FilePath, false, null, false);
+        }
+
+        public string FilePath { get; }
+        public NationalInstruments.PinMapFramework.Editor.PinMapEditor Editor { get; }
+        public IFileEditingController Controller => Editor.IFileEditingController;
+        public IPinMapEditingModel Model => Controller.IPinMapEditingModel;
+
+        /// <summary>The first element of the document with that local name (and name attribute, if given).</summary>
+        public XmlNode Find(string localName, string name = null)
+        {
+            return Controller.GetRootNode().SelectNodes("//*[local-name()='" + localName + "']").Cast<XmlNode>()
+                .First(node => name == null || PinMapEditingModel.GetAttributeValueOrEmptyString(node, "name") == name);
+        }
+
+        /// <summary>Selects the node, as a click in the tree does, and gives its node editor.</summary>
+        public NodeEditor Select(XmlNode node)
+        {
+            Controller.SelectedNode = node;
+            return NodeEditor.Create(Controller, node);
+        }
+
+        /// <summary>Clicks the menu item with that text.</summary>
+        public static void Click(System.Windows.Forms.ContextMenuStrip menu, string text)
+        {
+            menu.Items.Cast<System.Windows.Forms.ToolStripItem>().First(item => item.Text == text).PerformClick();
+        }
+
+        public void Dispose()
+        {
+            Editor.Dispose();
+            File.Delete(FilePath);
+        }
+
+        public const string SamplePinMap = @"<?xml version=""1.0"" encoding=""utf-8""?>
+<PinMap xmlns=""urn:example:pinmap"">
+  <Instruments>
+    <NIDCPowerInstrument name=""SMU1"" numberOfChannels=""4"">
+      <ChannelGroup name=""CommonDCPowerChannelGroup"" channels=""0-3"" />
+    </NIDCPowerInstrument>
+    <NIDigitalPatternInstrument name=""Dig1"" numberOfChannels=""32"" group=""Digital"" />
+    <NIRelayDriverModule name=""RD1"" numberOfControlLines=""64"" />
+  </Instruments>
+  <Pins>
+    <DUTPin name=""VDD"" />
+    <DUTPin name=""A0"" />
+    <SystemPin name=""SYS"" />
+  </Pins>
+  <PinGroups>
+    <PinGroup name=""G1"">
+      <PinReference pin=""VDD"" />
+    </PinGroup>
+  </PinGroups>
+  <Sites>
+    <Site siteNumber=""0"" />
+    <Site siteNumber=""1"" />
+  </Sites>
+  <Relays>
+    <SiteRelay name=""K1"" />
+    <SystemRelay name=""K2"" />
+  </Relays>
+  <RelayGroups>
+    <RelayGroup name=""RG1"">
+      <RelayReference relay=""K1"" />
+    </RelayGroup>
+  </RelayGroups>
+  <RelayConfigurations>
+    <RelayConfiguration name=""RC1"">
+      <RelayPosition relay=""K1"" position=""Closed"" />
+    </RelayConfiguration>
+  </RelayConfigurations>
+  <Connections>
+    <Connection pin=""VDD"" siteNumber=""0"" instrument=""SMU1"" channel=""0"" />
+    <Connection pin=""A0"" siteNumber=""0, 1"" instrument=""Dig1"" channel=""1"" />
+    <RelayConnection relay=""K1"" siteNumber=""0"" relayDriverModule=""RD1"" controlLine=""0"" />
+  </Connections>
+</PinMap>
+";
+    }
+}
