@@ -4,6 +4,9 @@ using System.Linq;
 using System.Xml;
 using NationalInstruments.PinMapFramework.Editor;
 
+// WinForms controls are made on one thread at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace PinMapEditor.Tests
 {
     /// <summary>
