@@ -5,5 +5,13 @@ namespace NationalInstruments.PinMapFramework.Editor
     /// </summary>
     enum ColumnTypes
     {
+        /// <summary>The read-only column of the pin names.</summary>
+        Pin,
+
+        /// <summary>The instrument of a connection of a site.</summary>
+        Instrument,
+
+        /// <summary>The channel of a connection of a site.</summary>
+        Channel
     }
 }

@@ -32,6 +32,9 @@ namespace NationalInstruments.PinMapFramework.Editor
         private NodeEditor mSelectedNodeEditor;
         private Control mNodeEditingViewContainer;
 
+        // While the views are updated, the selections a rebuilt tree goes through are not the user's.
+        private bool mUpdatingViews;
+
         #endregion
 
         #region Constructors
@@ -88,7 +91,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             get { return mSelectedNode; }
             set
             {
-                if (value != mSelectedNode)
+                if (value != mSelectedNode && !mUpdatingViews)
                 {
                     mSelectedNode = value;
                     ShowEditPanel();
@@ -108,9 +111,17 @@ namespace NationalInstruments.PinMapFramework.Editor
         private void UpdateViews(bool isInitialUpdate, bool ensureSelectedTreeViewNodeIsVisible)
         {
             NodeEditor panelEditor = mSelectedNodeEditor;
-            foreach (IFileView fileView in mFileViews)
+            mUpdatingViews = true;
+            try
             {
-                fileView.UpdateView(isInitialUpdate, ensureSelectedTreeViewNodeIsVisible);
+                foreach (IFileView fileView in mFileViews)
+                {
+                    fileView.UpdateView(isInitialUpdate, ensureSelectedTreeViewNodeIsVisible);
+                }
+            }
+            finally
+            {
+                mUpdatingViews = false;
             }
             if (panelEditor != null && panelEditor == mSelectedNodeEditor)
             {
@@ -124,6 +135,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             {
                 return;
             }
+            bool panelHadFocus = mNodeEditingViewContainer.ContainsFocus;
             foreach (Control control in mNodeEditingViewContainer.Controls.Cast<Control>().ToList())
             {
                 control.Dispose();
@@ -135,6 +147,11 @@ namespace NationalInstruments.PinMapFramework.Editor
                 UserControl panel = mSelectedNodeEditor.GetEditPanel();
                 panel.Dock = DockStyle.Fill;
                 mNodeEditingViewContainer.Controls.Add(panel);
+            }
+            if (panelHadFocus)
+            {
+                // Keys keep reaching the editor when the focused control was in the panel made before.
+                mNodeEditingViewContainer.Focus();
             }
         }
 

@@ -209,5 +209,24 @@ namespace NationalInstruments.PinMapFramework.Properties
         internal static string NumberOfSites => "Number of sites";
 
         #endregion
+
+        #region Connections grid
+
+        internal static string ConnectionsPinColumn => "Pin";
+        internal static string ConnectionsSiteInstrumentColumn => "Site {0} Instrument";
+        internal static string ConnectionsSiteChannelColumn => "Site {0} Channel";
+
+        #endregion
+
+        #region Pin group editor and channel groups grid
+
+        internal static string DUTPins => "DUT Pins";
+        internal static string SystemPins => "System Pins";
+        internal static string SelectAllDUTPins => "Select all";
+        internal static string SelectAllSystemPins => "Select all";
+        internal static string SelectAllPinGroups => "Select all";
+        internal static string Channels => "Channels";
+
+        #endregion
     }
 }

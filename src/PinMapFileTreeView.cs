@@ -734,8 +734,11 @@ namespace NationalInstruments.PinMapFramework.Editor
                     {
                         e.Node.Text = nodeEditor.GetFieldDisplayValue(field);
                         mSecondPhaseOfBeforeLabelEdit = true;
-                        // Begin label edit after this event so that the label can be changed upon beginning edit (necessary for Pin Map Set)
-                        treeView.BeginInvoke(new Action(() => { if (treeView.LabelEdit) e.Node.BeginEdit(); }));
+                        // Begin label edit after this event so that the label can be changed upon beginning edit (necessary for Pin Map Set).
+                        // It waits for the idle loop, because Mono ends a cancelled edit by pumping the posted calls.
+                        EventHandler beginEdit = null;
+                        beginEdit = (o, args) => { Application.Idle -= beginEdit; if (treeView.LabelEdit) e.Node.BeginEdit(); };
+                        Application.Idle += beginEdit;
                     }
                     else
                     {
