@@ -441,7 +441,6 @@ namespace NationalInstruments.PinMapFramework.Editor
             table.Parent = mEditorPanel;
             table.KeyDown += table_KeyDown;
             table.RowHeadersVisible = false;
-            table.Scroll += table_Scroll;
             table.ScrollBars = ScrollBars.None;
             table.SelectionMode = DataGridViewSelectionMode.CellSelect;
             table.Size = new Size(mEditorPanel.Width - LeftMarginTable - RightMargin, 100);
@@ -467,6 +466,8 @@ namespace NationalInstruments.PinMapFramework.Editor
 
             table.Size = new Size(mEditorPanel.Width - LeftMarginTable - RightMargin, table.ColumnHeadersHeight + table.Rows.GetRowsHeight(DataGridViewElementStates.Visible));
             table.CellValueChanged += table_CellValueChanged;
+            // Mono raises Scroll on a resize, so the handler that shows the first row waits for the rows.
+            table.Scroll += table_Scroll;
 
             ((ISupportInitialize)(table)).EndInit();
 
