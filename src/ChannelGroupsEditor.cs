@@ -78,21 +78,22 @@ namespace NationalInstruments.PinMapFramework.Editor
             if (mPopulating || e.RowIndex < 0)
                 return;
 
-            DataGridViewRow row = channelGroupsDataGridView.Rows[e.RowIndex];
-            string attribute = e.ColumnIndex == nameColumn.Index ? PinMapXmlAttributes.name : PinMapXmlAttributes.channels;
-            string value = row.Cells[e.ColumnIndex].Value as string ?? string.Empty;
-            // The edit populates the grid again: it waits until the grid has finished committing the cell (and adding the row).
-            BeginInvoke(new Action(() => SetChannelGroupAttribute(row, attribute, value)));
+            // The edit populates the grid again: it waits until the grid has finished committing the cell (and adding
+            // the row). Under Mono the cell has its new value only then.
+            BeginInvoke(new Action(() => SetChannelGroupAttribute(e.RowIndex, e.ColumnIndex)));
         }
 
         /// <summary>
-        /// Writes the attribute of the row's ChannelGroup as one undo step; a row without one, which the user has just
-        /// added, gets a new ChannelGroup whose other attribute is empty.
+        /// Writes the cell's value to the attribute of the row's ChannelGroup as one undo step; a row without one, which
+        /// the user has just added, gets a new ChannelGroup whose other attribute is empty.
         /// </summary>
-        private void SetChannelGroupAttribute(DataGridViewRow row, string attribute, string value)
+        private void SetChannelGroupAttribute(int rowIndex, int columnIndex)
         {
+            DataGridViewRow row = channelGroupsDataGridView.Rows[rowIndex];
+            string attribute = columnIndex == nameColumn.Index ? PinMapXmlAttributes.name : PinMapXmlAttributes.channels;
+            string value = row.Cells[columnIndex].Value as string ?? string.Empty;
             XmlElement channelGroup = row.Tag as XmlElement;
-            if (channelGroup != null && channelGroup.GetAttribute(attribute) == value)
+            if (row.IsNewRow || (channelGroup != null && channelGroup.GetAttribute(attribute) == value))
                 return;
 
             mNodeEditor.ApplyEdit(NodeFields.ChannelGroups, EditType.Normal, () =>
@@ -109,14 +110,22 @@ namespace NationalInstruments.PinMapFramework.Editor
             });
         }
 
-        private void channelGroupsDataGridView_UserDeletingRow(object sender, DataGridViewRowCancelEventArgs e)
+        // The Delete key deletes the selected rows. The grid's UserDeletingRow is not used: Mono does not raise it.
+        private void channelGroupsDataGridView_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Row.Tag is XmlNode channelGroup)
+            if (e.KeyCode != Keys.Delete)
+                return;
+
+            foreach (DataGridViewRow row in channelGroupsDataGridView.SelectedRows)
             {
-                mChannelGroupsToDelete.Add(channelGroup);
-                // All the rows deleted at once are one undo step.
-                BeginInvoke(new Action(DeleteChannelGroups));
+                if (row.Tag is XmlNode channelGroup)
+                {
+                    mChannelGroupsToDelete.Add(channelGroup);
+                }
             }
+            // The rows deleted at once are one undo step, made once the grid is done with the key.
+            BeginInvoke(new Action(DeleteChannelGroups));
+            e.Handled = true;
         }
 
         private void DeleteChannelGroups()
@@ -157,23 +166,23 @@ namespace NationalInstruments.PinMapFramework.Editor
             channelGroupsDataGridView.Size = new Size(715, 337);
             channelGroupsDataGridView.TabIndex = 0;
             channelGroupsDataGridView.CellValueChanged += new DataGridViewCellEventHandler(channelGroupsDataGridView_CellValueChanged);
-            channelGroupsDataGridView.UserDeletingRow += new DataGridViewRowCancelEventHandler(channelGroupsDataGridView_UserDeletingRow);
+            channelGroupsDataGridView.KeyDown += new KeyEventHandler(channelGroupsDataGridView_KeyDown);
             //
             // nameColumn
             //
+            nameColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
             nameColumn.HeaderText = LocalizedStrings.Name;
             nameColumn.MinimumWidth = NodeEditorConstants.MinimumChannelGroupConfigurationColumnWidth;
             nameColumn.Name = "nameColumn";
             nameColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
-            nameColumn.Width = NodeEditorConstants.MinimumChannelGroupConfigurationColumnWidth;
             //
             // channelsColumn
             //
+            channelsColumn.AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
             channelsColumn.HeaderText = LocalizedStrings.Channels;
             channelsColumn.MinimumWidth = NodeEditorConstants.MinimumChannelGroupConfigurationColumnWidth;
             channelsColumn.Name = "channelsColumn";
             channelsColumn.SortMode = DataGridViewColumnSortMode.NotSortable;
-            channelsColumn.Width = NodeEditorConstants.MinimumChannelGroupConfigurationColumnWidth;
             //
             // ChannelGroupsEditor
             //

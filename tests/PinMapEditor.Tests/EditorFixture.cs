@@ -41,6 +41,29 @@ namespace PinMapEditor.Tests
             return NodeEditor.Create(Controller, node);
         }
 
+        /// <summary>
+        /// Finds the control of that type and name in the editor window; the window handles of it and its parents
+        /// are made, since the edit panel's controls write their changes through posted calls.
+        /// </summary>
+        public T FindControl<T>(string name = null) where T : System.Windows.Forms.Control
+        {
+            T found = Find<T>(Editor, name);
+            for (System.Windows.Forms.Control control = found; control != null; control = control.Parent)
+            {
+                Xunit.Assert.NotEqual(IntPtr.Zero, control.Handle);
+            }
+            return found;
+        }
+
+        private static T Find<T>(System.Windows.Forms.Control control, string name) where T : System.Windows.Forms.Control
+        {
+            if (control is T found && (name == null || found.Name == name))
+            {
+                return found;
+            }
+            return control.Controls.Cast<System.Windows.Forms.Control>().Select(child => Find<T>(child, name)).FirstOrDefault(child => child != null);
+        }
+
         /// <summary>Clicks the menu item with that text.</summary>
         public static void Click(System.Windows.Forms.ContextMenuStrip menu, string text)
         {
