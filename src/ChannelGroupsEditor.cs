@@ -61,6 +61,8 @@ namespace NationalInstruments.PinMapFramework.Editor
                 row.Cells[channelsColumn.Index].Value = PinMapEditingModel.GetAttributeValueOrEmptyString(channelGroups[rowIndex], PinMapXmlAttributes.channels);
             }
             mPopulating = false;
+            // Mono sizes the columns to their cells only as values change once the grid is shown.
+            channelGroupsDataGridView.AutoResizeColumns();
         }
 
         private List<XmlNode> GetChannelGroups()

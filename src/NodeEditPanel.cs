@@ -42,8 +42,6 @@ namespace NationalInstruments.PinMapFramework.Editor
             {
                 CreateRows(fields);
             }
-            mInsertionButtons.Populate(nodeEditor.GetInsertionMenuItems("NodeEditPanel:Populate"));
-            mInsertionButtons.Visible = mInsertionButtons.Height > 0 && nodeEditor.GetInsertChildNodeDisplayText != null;
             foreach (NodeFields field in mFields)
             {
                 UpdateFieldControl(field, mFieldControls[field]);
@@ -62,8 +60,11 @@ namespace NationalInstruments.PinMapFramework.Editor
             mFields.Clear();
             mFieldControls.Clear();
 
+            // The buttons click the items of this menu, which lives until the rows are made again.
             mInsertionButtons = new InsertionButtonsControl { Dock = DockStyle.Top };
             Translator.TranslateControlsText(mInsertionButtons);
+            mInsertionButtons.Populate(mNodeEditor.GetInsertionMenuItems("NodeEditPanel:CreateRows"));
+            mInsertionButtons.Visible = mNodeEditor.GetInsertChildNodeDisplayText != null;
             AddRow(null, mInsertionButtons, false);
 
             foreach (NodeFields field in fields)

@@ -174,6 +174,21 @@ namespace PinMapEditor.Tests
         }
 
         [Fact]
+        public void InsertionButtonsInsertIntoTheShownNode()
+        {
+            using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
+            {
+                fixture.Editor.Show();
+                fixture.Select(fixture.Find("Sites")).SetFieldValue(null, NodeFields.NumberOfSites, "3", false);
+                Control buttons = fixture.FindControl<InsertionButtonsControl>().Controls[0].Controls[0];
+                Button siteButton = buttons.Controls.OfType<Button>().First(button => button.Text == "Site");
+                siteButton.PerformClick();
+                Assert.Equal("4", NodeEditor.Create(fixture.Controller, fixture.Find("Sites")).GetFieldDisplayValue(NodeFields.NumberOfSites));
+                Assert.Equal("3", fixture.Controller.SelectedNode.Attributes["siteNumber"].Value);
+            }
+        }
+
+        [Fact]
         public void CommentsAreInsertedAndEdited()
         {
             using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
