@@ -20,6 +20,9 @@ namespace NationalInstruments.PinMapFramework.Editor
         private bool mPopulating;
         private readonly List<XmlNode> mChannelGroupsToDelete = new List<XmlNode>();
 
+        // The cells whose value changed and is not written yet, as (column, row).
+        private readonly List<Point> mChangedCells = new List<Point>();
+
         private DataGridView channelGroupsDataGridView;
         private DataGridViewCustomTextBoxColumn nameColumn;
         private DataGridViewCustomTextBoxColumn channelsColumn;
@@ -61,7 +64,7 @@ namespace NationalInstruments.PinMapFramework.Editor
                 row.Cells[channelsColumn.Index].Value = PinMapEditingModel.GetAttributeValueOrEmptyString(channelGroups[rowIndex], PinMapXmlAttributes.channels);
             }
             mPopulating = false;
-            // Mono sizes the columns to their cells only as values change once the grid is shown.
+            // Under Mono a grid made during an edit does not size its columns to their cells by itself.
             channelGroupsDataGridView.AutoResizeColumns();
         }
 
@@ -82,7 +85,29 @@ namespace NationalInstruments.PinMapFramework.Editor
 
             // The edit populates the grid again: it waits until the grid has finished committing the cell (and adding
             // the row). Under Mono the cell has its new value only then.
-            BeginInvoke(new Action(() => SetChannelGroupAttribute(e.RowIndex, e.ColumnIndex)));
+            mChangedCells.Add(new Point(e.ColumnIndex, e.RowIndex));
+            BeginInvoke(new Action(WriteChangedCells));
+        }
+
+        // The grid commits a value still being typed when it loses the focus, e.g. to the tree, which then shows
+        // another panel before a later write would come: the value is written at once.
+        private void channelGroupsDataGridView_Leave(object sender, EventArgs e)
+        {
+            if (channelGroupsDataGridView.IsCurrentCellInEditMode)
+            {
+                channelGroupsDataGridView.EndEdit();
+            }
+            WriteChangedCells();
+        }
+
+        private void WriteChangedCells()
+        {
+            List<Point> changedCells = new List<Point>(mChangedCells);
+            mChangedCells.Clear();
+            foreach (Point cell in changedCells)
+            {
+                SetChannelGroupAttribute(cell.Y, cell.X);
+            }
         }
 
         /// <summary>
@@ -169,6 +194,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             channelGroupsDataGridView.TabIndex = 0;
             channelGroupsDataGridView.CellValueChanged += new DataGridViewCellEventHandler(channelGroupsDataGridView_CellValueChanged);
             channelGroupsDataGridView.KeyDown += new KeyEventHandler(channelGroupsDataGridView_KeyDown);
+            channelGroupsDataGridView.Leave += new EventHandler(channelGroupsDataGridView_Leave);
             //
             // nameColumn
             //

@@ -83,6 +83,8 @@ namespace NationalInstruments.PinMapFramework.Editor
 
                 index++;
             }
+            // Mono does not size a column of width -1 to its items.
+            listView.AutoResizeColumns(ColumnHeaderAutoResizeStyle.ColumnContent);
 
             mPopulatingList = false;
         }

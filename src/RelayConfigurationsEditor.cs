@@ -87,6 +87,9 @@ namespace NationalInstruments.PinMapFramework.Editor
                 }
                 row.Cells[resultColumn.Index].Value = GetFinalRelayStates(configuration, model);
             }
+            // Under Mono a grid made during an edit does not size its columns to their cells by itself.
+            relayConfigurationsDataGridView.AutoResizeColumn(nameColumn.Index);
+            relayConfigurationsDataGridView.AutoResizeColumn(resultColumn.Index);
         }
 
         private void CreateRelayColumns(List<string> relayNames)
