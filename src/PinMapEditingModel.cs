@@ -51,11 +51,8 @@ namespace NationalInstruments.PinMapFramework.Editor
         public IEnumerable<string> PinGroups { get; private set; } = new string[0];
         public IDictionary<string, HashSet<string>> PinReferences { get; } = new Dictionary<string, HashSet<string>>();
 
-        /// <summary>Gets whether an NIDCPowerInstrument has no ChannelGroup child.</summary>
-        public bool ContainsLegacyDCPowerInstruments
-        {
-            get { return GetLegacyDCPowerInstruments().Any(); }
-        }
+        /// <summary>Gets whether an NIDCPowerInstrument has no ChannelGroup child, as the document was read last.</summary>
+        public bool ContainsLegacyDCPowerInstruments { get; private set; }
 
         #endregion
 
@@ -168,6 +165,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             PinGroups = Names(PinMapXmlNodes.PinGroup);
             ReadReferences(RelayReferences, PinMapXmlNodes.RelayGroup, PinMapXmlNodes.RelayReference, PinMapXmlAttributes.relay);
             ReadReferences(PinReferences, PinMapXmlNodes.PinGroup, PinMapXmlNodes.PinReference, PinMapXmlAttributes.pin);
+            ContainsLegacyDCPowerInstruments = GetLegacyDCPowerInstruments().Any();
         }
 
         private void ReadReferences(IDictionary<string, HashSet<string>> references, string groupElement, string referenceElement, string referenceAttribute)

@@ -42,7 +42,7 @@ namespace PinMapEditor.Tests
         }
 
         /// <summary>
-        /// Finds the control of that type and name in the editor window; the window handles of it and its parents
+        /// Finds the control of that type and name (or text) in the editor window; the window handles of it and its parents
         /// are made, since the edit panel's controls write their changes through posted calls.
         /// </summary>
         public T FindControl<T>(string name = null) where T : System.Windows.Forms.Control
@@ -57,7 +57,7 @@ namespace PinMapEditor.Tests
 
         private static T Find<T>(System.Windows.Forms.Control control, string name) where T : System.Windows.Forms.Control
         {
-            if (control is T found && (name == null || found.Name == name))
+            if (control is T found && (name == null || found.Name == name || found.Text == name))
             {
                 return found;
             }
