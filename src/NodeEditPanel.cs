@@ -127,13 +127,10 @@ namespace NationalInstruments.PinMapFramework.Editor
                 case NodeFields.Subcategory:
                     return CreateTextBox(field, false, true);
                 case NodeFields.RelayGroup:
-                    RelayGroupEditor relayGroupEditor = new RelayGroupEditor();
-                    Translator.TranslateControlsText(relayGroupEditor);
-                    return relayGroupEditor;
                 case NodeFields.PinGroup:
-                    PinGroupEditor pinGroupEditor = new PinGroupEditor();
-                    Translator.TranslateControlsText(pinGroupEditor);
-                    return pinGroupEditor;
+                    RelayGroupEditor groupEditor = new RelayGroupEditor(field == NodeFields.PinGroup);
+                    Translator.TranslateControlsText(groupEditor);
+                    return groupEditor;
                 case NodeFields.RelayConfigurations:
                 case NodeFields.RelayConfiguration:
                     return new RelayConfigurationsEditor();
@@ -197,9 +194,6 @@ namespace NationalInstruments.PinMapFramework.Editor
             {
                 case RelayGroupEditor relayGroupEditor:
                     relayGroupEditor.Populate(mNodeEditor);
-                    break;
-                case PinGroupEditor pinGroupEditor:
-                    pinGroupEditor.Populate(mNodeEditor);
                     break;
                 case RelayConfigurationsEditor relayConfigurationsEditor:
                     relayConfigurationsEditor.Populate(mNodeEditor, field == NodeFields.RelayConfigurations);

@@ -41,9 +41,30 @@ namespace NationalInstruments.PinMapFramework.Editor
 		private CheckBox mSelectAllSystemRelays;
 		private CheckBox mSelectAllRelayGroups;
 
+		// True when the edited group is a pin group: the lists are then the DUT pins, system pins and pin groups.
+		readonly bool mEditsPinGroup;
+
 		public RelayGroupEditor()
 		{
 			InitializeComponent();
+		}
+
+		/// <summary>
+		/// Makes the editor of a pin group, the pin counterpart of the relay group's, when editsPinGroup is true.
+		/// </summary>
+		internal RelayGroupEditor(bool editsPinGroup)
+			: this()
+		{
+			mEditsPinGroup = editsPinGroup;
+			if (editsPinGroup)
+			{
+				siteRelaysTabPage.Text = "DUTPins";
+				mSelectAllSiteRelays.Text = "SelectAllDUTPins";
+				systemRelaysTabPage.Text = "SystemPins";
+				mSelectAllSystemRelays.Text = "SelectAllSystemPins";
+				relayGroupsTabPage.Text = "PinGroups";
+				mSelectAllRelayGroups.Text = "SelectAllPinGroups";
+			}
 		}
 
 		private void PopulateList(ListView listView, IEnumerable<string> relayNames, HashSet<string>? relayReferenceSet,
@@ -71,6 +92,8 @@ namespace NationalInstruments.PinMapFramework.Editor
 
 				index++;
 			}
+			// Mono does not size a column of width -1 to its items.
+			listView.AutoResizeColumns(ColumnHeaderAutoResizeStyle.ColumnContent);
 
 			mPopulatingList = false;
 		}
@@ -114,20 +137,22 @@ namespace NationalInstruments.PinMapFramework.Editor
 			IPinMapEditingModel pinMapEditingModel = nodeEditor.IFileEditingController.IPinMapEditingModel;
 			string name = nodeEditor.GetFieldDisplayValue(NodeFields.Name);
 			HashSet<string>? relayReferencesSet = null;
-            pinMapEditingModel.RelayReferences.TryGetValue(name, out relayReferencesSet);
-			PopulateList(siteRelayListView, pinMapEditingModel.SiteRelays, relayReferencesSet,
+			IEnumerable<string> siteRelays = mEditsPinGroup ? pinMapEditingModel.DUTPins : pinMapEditingModel.SiteRelays;
+			IEnumerable<string> systemRelays = mEditsPinGroup ? pinMapEditingModel.SystemPins : pinMapEditingModel.SystemRelays;
+            (mEditsPinGroup ? pinMapEditingModel.PinReferences : pinMapEditingModel.RelayReferences).TryGetValue(name, out relayReferencesSet);
+			PopulateList(siteRelayListView, siteRelays, relayReferencesSet,
 				sSiteRelayListViewSelectedItems, sSiteRelayListViewItemFocusIndex);
-			PopulateList(systemRelayListView, pinMapEditingModel.SystemRelays, relayReferencesSet,
+			PopulateList(systemRelayListView, systemRelays, relayReferencesSet,
 				sSystemRelayListViewSelectedItems, sSystemRelayListViewItemFocusIndex);
 
 			List<string> relayGroups = new List<string>();
-			relayGroups.AddRange(pinMapEditingModel.RelayGroups);
+			relayGroups.AddRange(mEditsPinGroup ? pinMapEditingModel.PinGroups : pinMapEditingModel.RelayGroups);
 			relayGroups.Remove(name); // remove the one we are editing 
 			PopulateList(relayGroupsListView, relayGroups, relayReferencesSet,
 				sRelayGroupsListViewSelectedItems, sRelayGroupsListViewItemFocusIndex);
 
-			mAllRelayReferencesInOrder.AddRange(pinMapEditingModel.SiteRelays);
-			mAllRelayReferencesInOrder.AddRange(pinMapEditingModel.SystemRelays);
+			mAllRelayReferencesInOrder.AddRange(siteRelays);
+			mAllRelayReferencesInOrder.AddRange(systemRelays);
 			mAllRelayReferencesInOrder.AddRange(relayGroups);
 
 			// Do this at the end, after the above lists have been changed, and thus all the relevent handlers have been rewired.
@@ -148,7 +173,14 @@ namespace NationalInstruments.PinMapFramework.Editor
 			// I decided to keep the reference order this way for 2 reasons:
 			// 1) I know for sure that allRefsInOrder is in the correct order!
 			// 2) The intersect will wind up being faster when there are more refs added than deleted (it depends on which list has fewer elements)
-			mNodeEditor?.AddAndRemoveRelayReferences(mAllRelayReferencesInOrder.Intersect(mRelayReferencesToAdd), mRelayReferencesToDelete);
+			if (mEditsPinGroup)
+			{
+				mNodeEditor?.AddAndRemovePinReferences(mAllRelayReferencesInOrder.Intersect(mRelayReferencesToAdd), mRelayReferencesToDelete);
+			}
+			else
+			{
+				mNodeEditor?.AddAndRemoveRelayReferences(mAllRelayReferencesInOrder.Intersect(mRelayReferencesToAdd), mRelayReferencesToDelete);
+			}
 
 			mRelayReferencesToAdd.Clear();
 			mRelayReferencesToDelete.Clear();

@@ -36,8 +36,8 @@ namespace PinMapEditor.Tests
             using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
             {
                 fixture.Select(fixture.Find("PinGroup", "G1"));
-                Check(fixture.FindControl<ListView>("systemPinListView"), "SYS", true);
-                Check(fixture.FindControl<ListView>("dutPinListView"), "VDD", false);
+                Check(fixture.FindControl<ListView>("systemRelayListView"), "SYS", true);
+                Check(fixture.FindControl<ListView>("siteRelayListView"), "VDD", false);
                 Assert.Equal(new[] { "SYS" }, fixture.Model.PinReferences["G1"].ToArray());
                 Assert.Contains("<PinReference pin=\"SYS\" />", fixture.Controller.GetXml());
             }
