@@ -440,12 +440,19 @@ namespace NationalInstruments.PinMapFramework.Editor
         protected XmlNode CreateElement(string localName)
         {
             XmlNode element = NewElement(localName);
-            NodeEditor editor = CreateForElement(localName);
+            BindEditorFor(element).CreateAttributes(element, true);
+            return element;
+        }
+
+        /// <summary>Makes the editor of a new element, bound as this one is; the caller sets it up.</summary>
+        private NodeEditor BindEditorFor(XmlNode element)
+        {
+            NodeEditor editor = CreateForElement(element.LocalName);
             editor.Node = element;
             editor.mFileEditingController = mFileEditingController;
             editor.ModelLibrary = ModelLibrary;
-            editor.CreateAttributes(element, true);
-            return element;
+            editor.SwitchMode = SwitchMode;
+            return editor;
         }
 
         private XmlNode NewElement(string localName)
@@ -457,20 +464,10 @@ namespace NationalInstruments.PinMapFramework.Editor
         /// <summary>Adds a ChannelGroup whose channels are the range, or all the instrument's channels when the range is null.</summary>
         protected void CreateChannelGroupElement(XmlNode instrumentNode, string name, string groupRange)
         {
-            if (mSettingUpExistingElement)
+            if (!mSettingUpExistingElement)
             {
-                return;
+                PinMapEditingModel.AppendChannelGroup(instrumentNode, name, groupRange);
             }
-            if (groupRange == null)
-            {
-                int.TryParse(PinMapEditingModel.GetAttributeValueOrEmptyString(instrumentNode, PinMapXmlAttributes.numberOfChannels), out int channelCount);
-                groupRange = channelCount > 1 ? "0-" + (channelCount - 1) : "0";
-            }
-            XmlDocument document = instrumentNode.OwnerDocument;
-            XmlElement channelGroup = document.CreateElement(PinMapXmlNodes.ChannelGroupSubNode, document.DocumentElement.NamespaceURI);
-            channelGroup.SetAttribute(PinMapXmlAttributes.name, name);
-            channelGroup.SetAttribute(PinMapXmlAttributes.channels, groupRange);
-            instrumentNode.AppendChild(channelGroup);
         }
 
         /// <summary>Numbers the Site elements 0, 1, 2 … in order.</summary>
@@ -559,11 +556,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             ApplyEdit(NodeFields.NotAField, EditType.InsertionAndStartNameEditing, () =>
             {
                 XmlNode element = localName == PinMapXmlNodes.Comment ? Node.OwnerDocument.CreateComment(string.Empty) : NewElement(localName);
-                NodeEditor editor = CreateForElement(localName);
-                editor.Node = element;
-                editor.mFileEditingController = mFileEditingController;
-                editor.ModelLibrary = ModelLibrary;
-                editor.SwitchMode = SwitchMode;
+                NodeEditor editor = BindEditorFor(element);
                 editor.CreateAttributes(element, true);
 
                 XmlNode selected = mFileEditingController.SelectedNode;
@@ -588,10 +581,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             ApplyEdit(NodeFields.InstrumentTypeSelector, EditType.Normal, () =>
             {
                 XmlNode element = NewElement(localName);
-                NodeEditor editor = CreateForElement(localName);
-                editor.Node = element;
-                editor.mFileEditingController = mFileEditingController;
-                editor.ModelLibrary = ModelLibrary;
+                NodeEditor editor = BindEditorFor(element);
                 SetOrCreateAttribute(element, PinMapXmlAttributes.name, PinMapEditingModel.GetAttributeValueOrEmptyString(oldNode, PinMapXmlAttributes.name));
                 editor.CreateAttributes(element, true);
                 oldNode.ParentNode.ReplaceChild(element, oldNode);

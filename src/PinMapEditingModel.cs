@@ -202,13 +202,24 @@ namespace NationalInstruments.PinMapFramework.Editor
             {
                 if (GetAttributeValueOrEmptyString(instrument, PinMapXmlAttributes.name) != instrumentName)
                 {
-                    int.TryParse(GetAttributeValueOrEmptyString(instrument, PinMapXmlAttributes.numberOfChannels), out int channelCount);
-                    XmlElement channelGroup = Document.CreateElement(PinMapXmlNodes.ChannelGroupSubNode, Document.DocumentElement.NamespaceURI);
-                    channelGroup.SetAttribute(PinMapXmlAttributes.name, NodeEditorConstants.DefaultDCPowerChannelGroupName);
-                    channelGroup.SetAttribute(PinMapXmlAttributes.channels, channelCount > 1 ? "0-" + (channelCount - 1) : "0");
-                    instrument.AppendChild(channelGroup);
+                    AppendChannelGroup(instrument, NodeEditorConstants.DefaultDCPowerChannelGroupName, null);
                 }
             }
+        }
+
+        /// <summary>Adds a ChannelGroup whose channels are the range, or all the instrument's channels when the range is null.</summary>
+        internal static void AppendChannelGroup(XmlNode instrument, string name, string groupRange)
+        {
+            if (groupRange == null)
+            {
+                int.TryParse(GetAttributeValueOrEmptyString(instrument, PinMapXmlAttributes.numberOfChannels), out int channelCount);
+                groupRange = channelCount > 1 ? "0-" + (channelCount - 1) : "0";
+            }
+            XmlDocument document = instrument.OwnerDocument;
+            XmlElement channelGroup = document.CreateElement(PinMapXmlNodes.ChannelGroupSubNode, document.DocumentElement.NamespaceURI);
+            channelGroup.SetAttribute(PinMapXmlAttributes.name, name);
+            channelGroup.SetAttribute(PinMapXmlAttributes.channels, groupRange);
+            instrument.AppendChild(channelGroup);
         }
 
         /// <summary>
