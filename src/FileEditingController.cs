@@ -205,13 +205,7 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         private void StartDocument(string xml, bool updateViews)
         {
-            mModel.SetXml(xml);
-            if (GetRootNode() != null)
-            {
-                AddInsertHereNodes(GetRootNode());
-            }
-            mSelectedNode = null;
-            ShowEditPanel();
+            SetDocument(xml, null);
             DirectXmlEditPending = false;
             mUndoRecords.Clear();
             mUndoRecords.Add(new UndoRecord(this, NodeFields.NotAField, null, EditType.Normal));
@@ -285,13 +279,7 @@ namespace NationalInstruments.PinMapFramework.Editor
         {
             AddInsertHereNodes(GetRootNode());
             mModel.Update();
-            mUndoRecords.RemoveRange(mUndoIndex + 1, mUndoRecords.Count - mUndoIndex - 1);
-            mUndoRecords.Add(new UndoRecord(this, nodeField, selectionBeforeEdit, editType));
-            mUndoIndex++;
-            if (mSavedUndoIndex >= mUndoIndex)
-            {
-                mSavedUndoIndex = -1;
-            }
+            AddUndoRecord(new UndoRecord(this, nodeField, selectionBeforeEdit, editType));
             UpdateViews(false, true);
             foreach (IFileView fileView in mFileViews)
             {
@@ -330,6 +318,13 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         private void Restore(string xml, List<int> selection)
         {
+            SetDocument(xml, selection);
+            UpdateViews(false, true);
+        }
+
+        /// <summary>Makes the XML text the document, with its insert placeholders, and selects the node at the location.</summary>
+        private void SetDocument(string xml, List<int> selection)
+        {
             mModel.SetXml(xml);
             if (GetRootNode() != null)
             {
@@ -337,7 +332,18 @@ namespace NationalInstruments.PinMapFramework.Editor
             }
             mSelectedNode = UndoRecord.GetNodeAtLocation(GetRootNode(), selection);
             ShowEditPanel();
-            UpdateViews(false, true);
+        }
+
+        /// <summary>Adds the record of an edit as the last undo step; the steps that were undone are dropped.</summary>
+        private void AddUndoRecord(UndoRecord record)
+        {
+            mUndoRecords.RemoveRange(mUndoIndex + 1, mUndoRecords.Count - mUndoIndex - 1);
+            mUndoRecords.Add(record);
+            mUndoIndex++;
+            if (mSavedUndoIndex >= mUndoIndex)
+            {
+                mSavedUndoIndex = -1;
+            }
         }
 
         #endregion
@@ -362,24 +368,12 @@ namespace NationalInstruments.PinMapFramework.Editor
             List<int> selectionBeforeEdit = UndoRecord.GetNodeLocation(GetRootNode(), mSelectedNode);
             mUndoRecords[mUndoIndex].XmlSelectionStart = selectionStartBeforeEdit;
             mUndoRecords[mUndoIndex].XmlSelectionLength = selectionLengthBeforeEdit;
-            mModel.SetXml(xml);
-            if (GetRootNode() != null)
-            {
-                AddInsertHereNodes(GetRootNode());
-            }
-            mSelectedNode = UndoRecord.GetNodeAtLocation(GetRootNode(), selectionBeforeEdit);
-            ShowEditPanel();
-            mUndoRecords.RemoveRange(mUndoIndex + 1, mUndoRecords.Count - mUndoIndex - 1);
-            mUndoRecords.Add(new UndoRecord(this, NodeFields.NotAField, selectionBeforeEdit, EditType.Normal)
+            SetDocument(xml, selectionBeforeEdit);
+            AddUndoRecord(new UndoRecord(this, NodeFields.NotAField, selectionBeforeEdit, EditType.Normal)
             {
                 XmlSelectionStart = selectionStartAfterEdit,
                 XmlSelectionLength = selectionLengthAfterEdit
             });
-            mUndoIndex++;
-            if (mSavedUndoIndex >= mUndoIndex)
-            {
-                mSavedUndoIndex = -1;
-            }
             UpdateViews(false, true);
         }
 
@@ -475,10 +469,7 @@ namespace NationalInstruments.PinMapFramework.Editor
                 return false;
             }
             XmlNode copy = mSelectedNode.CloneNode(true);
-            foreach (XmlNode insertHere in copy.SelectNodes(".//*[local-name()='InsertHere']").Cast<XmlNode>().ToList())
-            {
-                insertHere.ParentNode.RemoveChild(insertHere);
-            }
+            InsertHereNode.RemoveAll(copy);
             Clipboard.SetText(copy.OuterXml);
             return true;
         }
@@ -570,9 +561,7 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         public string GetUniqueRelayConfigurationName(string baseName, bool alwaysAppendNumber)
         {
-            IEnumerable<string> names = mModel.Document.SelectNodes("//*[local-name()='RelayConfiguration']").Cast<XmlNode>()
-                .Select(node => PinMapEditingModel.GetAttributeValueOrEmptyString(node, PinMapXmlAttributes.name));
-            return PinMapEditingModel.GetUniqueName(baseName, names, alwaysAppendNumber);
+            return PinMapEditingModel.GetUniqueName(baseName, mModel.RelayConfigurations, alwaysAppendNumber);
         }
 
         #endregion

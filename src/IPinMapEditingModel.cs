@@ -61,6 +61,8 @@ namespace NationalInstruments.PinMapFramework.Editor
         /// <summary>Gets the pins each pin group refers to, by pin group name.</summary>
         IDictionary<string, HashSet<string>> PinReferences { get; }
 
+        IEnumerable<string> RelayConfigurations { get; }
+
         /// <summary>Gets whether an NIDCPowerInstrument has no channel group.</summary>
         bool ContainsLegacyDCPowerInstruments { get; }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Xml;
 
 namespace NationalInstruments.PinMapFramework.Editor
@@ -16,6 +17,15 @@ namespace NationalInstruments.PinMapFramework.Editor
         public override XmlNode CloneNode(bool deep)
         {
             return new InsertHereNode(OwnerDocument);
+        }
+
+        /// <summary>Removes the placeholders below a node, as from a copy that is written out.</summary>
+        internal static void RemoveAll(XmlNode node)
+        {
+            foreach (XmlNode insertHere in node.SelectNodes(".//*[local-name()='InsertHere']").Cast<XmlNode>().ToList())
+            {
+                insertHere.ParentNode.RemoveChild(insertHere);
+            }
         }
     }
 }

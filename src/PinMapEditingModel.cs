@@ -50,6 +50,7 @@ namespace NationalInstruments.PinMapFramework.Editor
         public IEnumerable<string> SystemPins { get; private set; } = new string[0];
         public IEnumerable<string> PinGroups { get; private set; } = new string[0];
         public IDictionary<string, HashSet<string>> PinReferences { get; } = new Dictionary<string, HashSet<string>>();
+        public IEnumerable<string> RelayConfigurations { get; private set; } = new string[0];
 
         /// <summary>Gets whether an NIDCPowerInstrument has no ChannelGroup child, as the document was read last.</summary>
         public bool ContainsLegacyDCPowerInstruments { get; private set; }
@@ -104,10 +105,7 @@ namespace NationalInstruments.PinMapFramework.Editor
                 return mXml;
             }
             XmlDocument copy = (XmlDocument)Document.CloneNode(true);
-            foreach (XmlNode insertHere in copy.SelectNodes("//*[local-name()='InsertHere']").Cast<XmlNode>().ToList())
-            {
-                insertHere.ParentNode.RemoveChild(insertHere);
-            }
+            InsertHereNode.RemoveAll(copy);
             StringBuilder text = new StringBuilder();
             XmlWriterSettings settings = new XmlWriterSettings { Indent = true, IndentChars = "  ", OmitXmlDeclaration = copy.FirstChild is not XmlDeclaration };
             using (XmlWriter writer = XmlWriter.Create(new StringWriter(text), settings))
@@ -163,6 +161,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             DUTPins = Names(PinMapXmlNodes.DUTPin);
             SystemPins = Names(PinMapXmlNodes.SystemPin);
             PinGroups = Names(PinMapXmlNodes.PinGroup);
+            RelayConfigurations = Names(PinMapXmlNodes.RelayConfiguration);
             ReadReferences(RelayReferences, PinMapXmlNodes.RelayGroup, PinMapXmlNodes.RelayReference, PinMapXmlAttributes.relay);
             ReadReferences(PinReferences, PinMapXmlNodes.PinGroup, PinMapXmlNodes.PinReference, PinMapXmlAttributes.pin);
             ContainsLegacyDCPowerInstruments = GetLegacyDCPowerInstruments().Any();
@@ -245,7 +244,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             }
             else if (localName == PinMapXmlNodes.RelayConfiguration)
             {
-                pool = Names(PinMapXmlNodes.RelayConfiguration).ToArray();
+                pool = RelayConfigurations.ToArray();
             }
             string name = GetAttributeValueOrEmptyString(clone, PinMapXmlAttributes.name);
             if (pool != null && pool.Contains(name))
