@@ -40,9 +40,9 @@ namespace NationalInstruments.PinMapFramework.Editor
         /// Shows the ChannelGroup children of the instrument; the rows stay, only their values are updated.
         /// </summary>
         /// <param name="nodeEditor">The editor of the NIDCPowerInstrument node.</param>
-        internal void Populate(INodeEditor nodeEditor)
+        internal void Populate(NodeEditor nodeEditor)
         {
-            mNodeEditor = (NodeEditor)nodeEditor;
+            mNodeEditor = nodeEditor;
             List<XmlNode> channelGroups = GetChannelGroups();
 
             mPopulating = true;

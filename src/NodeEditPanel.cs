@@ -88,28 +88,28 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         private void AddRow(Label label, Control control, bool fillsPanel)
         {
-            int row = tableLayoutPanel.RowStyles.Count;
-            tableLayoutPanel.RowStyles.Add(fillsPanel ? new RowStyle(SizeType.Absolute, 300) : new RowStyle(SizeType.AutoSize));
-            if (label == null || fillsPanel)
+            if (label != null && !fillsPanel)
             {
-                if (label != null)
-                {
-                    tableLayoutPanel.RowStyles[row] = new RowStyle(SizeType.AutoSize);
-                    tableLayoutPanel.Controls.Add(label, 0, row);
-                    tableLayoutPanel.SetColumnSpan(label, 2);
-                    row++;
-                    tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 300));
-                }
-                control.Dock = DockStyle.Fill;
-                tableLayoutPanel.Controls.Add(control, 0, row);
-                tableLayoutPanel.SetColumnSpan(control, 2);
-            }
-            else
-            {
+                int row = tableLayoutPanel.RowStyles.Count;
+                tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.AutoSize));
                 control.Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top;
                 tableLayoutPanel.Controls.Add(label, 0, row);
                 tableLayoutPanel.Controls.Add(control, 1, row);
+                return;
             }
+            if (label != null)
+            {
+                AddSpanningRow(label, new RowStyle(SizeType.AutoSize));
+            }
+            control.Dock = DockStyle.Fill;
+            AddSpanningRow(control, fillsPanel ? new RowStyle(SizeType.Absolute, 300) : new RowStyle(SizeType.AutoSize));
+        }
+
+        private void AddSpanningRow(Control control, RowStyle style)
+        {
+            tableLayoutPanel.RowStyles.Add(style);
+            tableLayoutPanel.Controls.Add(control, 0, tableLayoutPanel.RowStyles.Count - 1);
+            tableLayoutPanel.SetColumnSpan(control, 2);
         }
 
         #endregion
