@@ -197,7 +197,7 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         public void Load(string path, string absolutePath)
         {
-            string xml = File.ReadAllText(absolutePath);
+            string xml = File.Exists(absolutePath) ? File.ReadAllText(absolutePath) : NewPinMapXml;
             Path = path;
             AbsolutePath = absolutePath;
             StartDocument(xml, true);

@@ -22,7 +22,7 @@ namespace NationalInstruments.PinMapFramework.Editor
         /// <summary>Starts a new pin map.</summary>
         void New(bool updateViews);
 
-        /// <summary>Loads a pin map file; throws when it cannot be read.</summary>
+        /// <summary>Loads a pin map file, or starts a new pin map for a file that does not exist yet; throws when it cannot be read.</summary>
         void Load(string path, string absolutePath);
 
         /// <summary>Writes the pin map and makes that the file's path.</summary>

@@ -581,11 +581,6 @@ namespace NationalInstruments.PinMapFramework.Editor
         {
         }
 
-        private void cancelButton_Click(object sender, EventArgs e)
-        {
-            Close();
-        }
-
         private static bool PromptToDiscardChanges()
         {
             return MessageBox.Show(LocalizedStrings.DiscardChanges, LocalizedStrings.PinMapEditor,
@@ -648,7 +643,7 @@ namespace NationalInstruments.PinMapFramework.Editor
         private void okButton_Click(object sender, EventArgs e)
         {
             CommitXmlText();
-            if (this.IFileEditingController.UserModified)
+            if (this.IFileEditingController.UserModified || (mOnlyEditSpecificFile && !File.Exists(this.IFileEditingController.AbsolutePath)))
             {
                 // Check for it being a child dialog first because of the 
                 // convoluted logic that IfModifiedPromptToSaveOrDiscard()
@@ -673,10 +668,6 @@ namespace NationalInstruments.PinMapFramework.Editor
                     else if (dialogResult == DialogResult.Cancel)
                     {
                         return;
-                    }
-                    else if (dialogResult == DialogResult.No)
-                    {
-                        this.IFileEditingController.New(false);
                     }
                 }
             }
@@ -767,7 +758,7 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         private void PinMapEditor_FormClosing(object sender, FormClosingEventArgs e)
         {
-            e.Cancel = !IfModifiedPromptToSaveOrDiscard();
+            e.Cancel = !PressedOk && !IfModifiedPromptToSaveOrDiscard();
         }
 
         private void helpButton_Click(object sender, EventArgs e)
@@ -777,11 +768,13 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         private void undoButton_Click(object sender, EventArgs e)
         {
+            CommitXmlText();
             this.IFileEditingController.Undo();
         }
 
         private void redoButton_Click(object sender, EventArgs e)
         {
+            CommitXmlText();
             this.IFileEditingController.Redo();
         }
 
@@ -789,6 +782,10 @@ namespace NationalInstruments.PinMapFramework.Editor
         {
             if (e.Control)
             {
+                if (e.KeyCode == Keys.Z || e.KeyCode == Keys.Y)
+                {
+                    CommitXmlText();
+                }
                 if (e.KeyCode == Keys.Z && this.IFileEditingController.CanUndo())
                 {
                     this.IFileEditingController.Undo();
@@ -867,7 +864,7 @@ namespace NationalInstruments.PinMapFramework.Editor
 
                     if (index < length2)
                     {
-                        if (text[index] == '\n' || text[index] == '\r')
+                        if (text[index - 1] == '\r' && text[index] == '\n')
                         {
                             index++;
                         }
@@ -1002,7 +999,6 @@ namespace NationalInstruments.PinMapFramework.Editor
             this.cancelButton.TabIndex = 1;
             this.cancelButton.Text = "Cancel";
             this.cancelButton.UseVisualStyleBackColor = true;
-            this.cancelButton.Click += new EventHandler(this.cancelButton_Click);
             //
             // okButton
             //

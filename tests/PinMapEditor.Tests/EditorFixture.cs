@@ -121,4 +121,34 @@ namespace PinMapEditor.Tests
 </PinMap>
 ";
     }
+
+    /// <summary>
+    /// Answers the message boxes shown while it lives, in turn, with the given answers (No once they run out, which lets the editor close),
+    /// as a user would; counts the questions.
+    /// </summary>
+    sealed class MessageBoxAnswers : IDisposable
+    {
+        private readonly System.Windows.Forms.Timer mTimer = new System.Windows.Forms.Timer { Interval = 50 };
+
+        public MessageBoxAnswers(params System.Windows.Forms.DialogResult[] answers)
+        {
+            mTimer.Tick += (sender, e) =>
+            {
+                foreach (System.Windows.Forms.Form box in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList()
+                    .Where(form => form.GetType().Name == "MessageBoxForm" && form.DialogResult == System.Windows.Forms.DialogResult.None))
+                {
+                    Asked++;
+                    box.DialogResult = Asked <= answers.Length ? answers[Asked - 1] : System.Windows.Forms.DialogResult.No;
+                }
+            };
+            mTimer.Start();
+        }
+
+        public int Asked { get; private set; }
+
+        public void Dispose()
+        {
+            mTimer.Dispose();
+        }
+    }
 }

@@ -1,5 +1,8 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using System.Xml;
 using NationalInstruments.PinMapFramework.Editor;
 using Xunit;
@@ -87,5 +90,110 @@ namespace PinMapEditor.Tests
                 Assert.NotNull(fixture.Model.FileError);
             }
         }
-    }
+    
+        [Fact]
+        public void OkThenNoToSavingReturnsThePathAndLeavesTheFile()
+        {
+            using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
+            using (var answers = new MessageBoxAnswers(DialogResult.No))
+            {
+                fixture.Select(fixture.Find("DUTPin", "A0")).SetFieldValue(null, NodeFields.Name, "A1", false);
+                fixture.Editor.Shown += (sender, e) => fixture.FindControl<Button>("okButton").PerformClick();
+                fixture.Editor.ShowDialog();
+
+                Assert.Equal(1, answers.Asked);
+                Assert.True(fixture.Editor.PressedOk);
+                Assert.Equal(fixture.FilePath, fixture.Controller.Path);
+                Assert.Equal(EditorFixture.SamplePinMap, File.ReadAllText(fixture.FilePath));
+            }
+        }
+
+        [Fact]
+        public void OkOnASpecificFileThatDoesNotExistYetWritesItAndItsFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "PinMapEditorTests", Guid.NewGuid().ToString());
+            string file = Path.Combine(folder, "new.pinmap");
+            using (var answers = new MessageBoxAnswers())
+            using (var editor = new NationalInstruments.PinMapFramework.Editor.PinMapEditor(file, file, true, null, true))
+            {
+                editor.Show();
+                Assert.Equal("Pin Map Editor - new.pinmap", editor.Text);
+                ((Button)editor.Controls.Find("okButton", true)[0]).PerformClick();
+
+                Assert.Equal(0, answers.Asked);
+                Assert.True(editor.PressedOk);
+                Assert.Contains("<Pins />", File.ReadAllText(file));
+            }
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void CancelWithChangesAsksOnceAndStaysOpenOnCancel()
+        {
+            using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
+            using (var answers = new MessageBoxAnswers(DialogResult.Cancel, DialogResult.No))
+            {
+                fixture.Select(fixture.Find("DUTPin", "A0")).SetFieldValue(null, NodeFields.Name, "A1", false);
+                int askedAtFirstCancel = 0;
+                fixture.Editor.Shown += (sender, e) =>
+                {
+                    fixture.FindControl<Button>("cancelButton").PerformClick();
+                    askedAtFirstCancel = answers.Asked;
+                    fixture.FindControl<Button>("cancelButton").PerformClick();
+                };
+
+                Assert.Equal(DialogResult.Cancel, fixture.Editor.ShowDialog());
+                Assert.Equal(1, askedAtFirstCancel);
+                Assert.Equal(2, answers.Asked);
+                Assert.Equal(EditorFixture.SamplePinMap, File.ReadAllText(fixture.FilePath));
+            }
+        }
+
+        [Fact]
+        public void GoToErrorLineSelectsTheLineNamedAfterAnEmptyLine()
+        {
+            using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
+            {
+                fixture.Editor.Show();
+                string broken = fixture.Controller.GetXml().Replace("\r\n", "\n").Replace("<DUTPin name=\"A0\" />", "<DUTPin name=\"A0\">");
+                broken = broken.Insert(broken.IndexOf('\n', broken.IndexOf('\n') + 1), "\n");
+                fixture.Controller.EditXml(0, 0, broken, 0, 0);
+                fixture.FindControl<Button>("gotoErrorLineButton").PerformClick();
+
+                int line = ((PinMapException)fixture.Model.FileError).LineNumber;
+                Assert.Equal(broken.Split('\n')[line - 1], fixture.FindControl<RichTextBox>("xmlRichTextBox").SelectedText);
+            }
+        }
+
+        [Fact]
+        public void UndoAndRedoRightAfterTypingTakeTheTypedTextFirst()
+        {
+            using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
+            {
+                fixture.Editor.Show();
+                RichTextBox xml = fixture.FindControl<RichTextBox>("xmlRichTextBox");
+                Action<string, string> type = (from, to) => xml.Text = xml.Text.Replace("\"" + from + "\"", "\"" + to + "\"");
+                Action<Keys> press = keys => typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(fixture.Editor, new object[] { new KeyEventArgs(Keys.Control | keys) });
+                fixture.Select(fixture.Find("DUTPin", "A0")).SetFieldValue(null, NodeFields.Name, "A1", false);
+
+                type("SYS", "SYS2");
+                press(Keys.Z);
+                Assert.Contains("\"A1\"", fixture.Controller.GetXml());
+                Assert.DoesNotContain("\"SYS2\"", xml.Text);
+                type("VDD", "VDD2");
+                press(Keys.Y);
+                Assert.Contains("\"VDD2\"", xml.Text);
+                Assert.DoesNotContain("\"SYS2\"", fixture.Controller.GetXml());
+                type("K2", "K3");
+                fixture.FindControl<Button>("undoButton").PerformClick();
+                Assert.Contains("\"VDD2\"", xml.Text);
+                Assert.DoesNotContain("\"K3\"", fixture.Controller.GetXml());
+                type("K1", "K4");
+                fixture.FindControl<Button>("redoButton").PerformClick();
+                Assert.Contains("\"K4\"", xml.Text);
+                Assert.DoesNotContain("\"K3\"", fixture.Controller.GetXml());
+            }
+        }
+}
 }
