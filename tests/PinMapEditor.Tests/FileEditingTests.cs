@@ -90,7 +90,7 @@ namespace PinMapEditor.Tests
                 Assert.NotNull(fixture.Model.FileError);
             }
         }
-    
+
         [Fact]
         public void OkThenNoToSavingReturnsThePathAndLeavesTheFile()
         {
@@ -195,5 +195,5 @@ namespace PinMapEditor.Tests
                 Assert.DoesNotContain("\"K3\"", fixture.Controller.GetXml());
             }
         }
-}
+    }
 }
