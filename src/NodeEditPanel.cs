@@ -182,7 +182,7 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         private void Commit(NodeFields field, Control control, string value)
         {
-            if (value != null && value != mNodeEditor.GetFieldDisplayValue(field) && !control.IsDisposed)
+            if (value != null && value != mNodeEditor.GetFieldDisplayValue(field) && !control.IsDisposed && !Disposing)
             {
                 mNodeEditor.SetFieldValue(control, field, value, false);
             }

@@ -82,6 +82,17 @@ namespace PinMapEditor.Tests
                 Assert.Equal("NIScopeInstrument", converted.LocalName);
                 Assert.Equal("Dig1", converted.Attributes["name"].Value);
                 Assert.Equal("NIScopeInstrument", fixture.Model.InstrumentTypes["Dig1"]);
+
+                // A choice in the panel's list, with the mouse, converts it once.
+                fixture.Editor.Show();
+                ComboBox typeList = fixture.FindControl<ComboBox>("Scope");
+                typeList.Select();
+                typeList.SelectedItem = "RFSA";
+                typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(typeList, new object[] { System.EventArgs.Empty });
+                Assert.Equal("NIRFSAInstrument", fixture.Find("Instruments").ChildNodes[1].LocalName);
+                fixture.Controller.Undo();
+                Assert.Equal("NIScopeInstrument", fixture.Find("Instruments").ChildNodes[1].LocalName);
             }
         }
 
