@@ -331,6 +331,11 @@ namespace NationalInstruments.PinMapFramework.Editor
                 }
                 return;
             }
+            if (field == NodeFields.NumberOfSites && !int.TryParse(value, out _))
+            {
+                UpdateEditPanel();
+                return;
+            }
             ApplyEdit(field, EditType.Normal, () =>
             {
                 if (field == NodeFields.Comment)
@@ -339,7 +344,7 @@ namespace NationalInstruments.PinMapFramework.Editor
                 }
                 else if (field == NodeFields.NumberOfSites)
                 {
-                    SetNumberOfSites(int.TryParse(value, out int count) ? Math.Max(0, count) : 0);
+                    SetNumberOfSites(Math.Max(0, int.Parse(value)));
                 }
                 else
                 {

@@ -181,6 +181,15 @@ namespace PinMapEditor.Tests
                 Assert.Equal(new[] { "0", "1", "2", "3" }, editor.GetPossibleDisplayValues(NodeFields.SiteNumber, false));
                 editor.SetFieldValue(null, NodeFields.NumberOfSites, "1", false);
                 Assert.Equal("1", editor.GetFieldDisplayValue(NodeFields.NumberOfSites));
+
+                // A value that is not a number changes nothing, and the field shows the number again.
+                fixture.Editor.Show();
+                TextBox numberOfSites = fixture.FindControl<TextBox>("1");
+                numberOfSites.Select();
+                numberOfSites.Text = "x";
+                fixture.FindControl<TreeView>().Select();
+                Assert.Equal("1", numberOfSites.Text);
+                Assert.Equal("1", editor.GetFieldDisplayValue(NodeFields.NumberOfSites));
             }
         }
 
