@@ -522,7 +522,6 @@ namespace NationalInstruments.PinMapFramework.Editor
         {
             if (sender is DataGridView table)
             {
-                table.EndEdit();
                 IPropertyCell cell = (IPropertyCell)table[arguments.ColumnIndex, arguments.RowIndex];
                 mNodeEditor.UpdateModelBasedInstrumentResourceProperty(cell.PropertyNode,  cell.PropertyName, cell.PropertyValue);
                 table[arguments.ColumnIndex, arguments.RowIndex].ErrorText = GetValidationErrorForProperty(table.Name, cell.PropertyName);
@@ -531,8 +530,13 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         private void table_CellMouseClick(object sender, DataGridViewCellMouseEventArgs arguments)
         {
-            if (sender is DataGridView table)
+            if (sender is DataGridView clicked && GetTableForResource(clicked.Name) is DataGridView table)
             {
+                // Where the commit of the cell left made the grids again, the click goes to the cell of the new grid.
+                if (table != clicked)
+                {
+                    table.CurrentCell = table[arguments.ColumnIndex, arguments.RowIndex];
+                }
                 table.BeginEdit(true);
                 if (table.EditingControl is DataGridViewComboBoxEditingControl list)
                 {

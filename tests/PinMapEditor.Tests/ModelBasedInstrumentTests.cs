@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Windows.Forms;
 using System.Xml;
 using NationalInstruments.PinMapFramework.Editor;
 using Xunit;
@@ -49,6 +50,58 @@ namespace PinMapEditor.Tests
                 Assert.Equal("NumberOfAverages", validationError.Property);
                 fixture.Controller.Undo();
                 Assert.Null(fixture.Model.RuntimeError);
+            }
+        }
+
+        /// <summary>Types the text into the cell of the property, as a user does, and commits it.</summary>
+        private static void Type(DataGridView grid, int row, string text)
+        {
+            grid.CurrentCell = grid[1, row];
+            grid.BeginEdit(true);
+            grid.EditingControl.Text = text;
+            grid.EndEdit();
+        }
+
+        [Fact]
+        public void TypingIntoTheResourcesGridWritesThePropertyOrShowsItsError()
+        {
+            using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
+            {
+                fixture.Editor.Show();
+                XmlNode instrument = InsertModelBasedInstrument(fixture, "SampleRFTransceiver");
+                Type(fixture.FindControl<DataGridView>("Transmitter"), 2, "-20");
+                Assert.Equal("-20", instrument.SelectSingleNode(".//*[@propertyName='PowerLevel']/@propertyValue").Value);
+
+                Type(fixture.FindControl<DataGridView>("Receiver"), 1, "many");
+                Assert.Equal("many", instrument.SelectSingleNode(".//*[@propertyName='NumberOfAverages']/@propertyValue").Value);
+                Assert.NotEmpty(fixture.FindControl<DataGridView>("Receiver")[1, 1].ErrorText);
+            }
+        }
+
+        [Fact]
+        public void AClickAfterAChoiceIsCommittedOpensTheNextCellsList()
+        {
+            using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
+            {
+                fixture.Editor.Show();
+                XmlNode instrument = InsertModelBasedInstrument(fixture, "SampleRFTransceiver");
+                DataGridView grid = fixture.FindControl<DataGridView>("Transmitter");
+                grid.CurrentCell = grid[1, 3];
+                grid.BeginEdit(true);
+                ((ComboBox)grid.EditingControl).SelectedItem = "true";
+
+                // A click on the next cell commits the choice, which makes the grids again, then opens the cell's list.
+                grid.CurrentCell = grid[1, 4];
+                typeof(DataGridView).GetMethod("OnCellMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(1, 4, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
+                Assert.Equal("true", instrument.SelectSingleNode(".//*[@propertyName='OutputEnabled']/@propertyValue").Value);
+
+                grid = fixture.FindControl<DataGridView>("Transmitter");
+                ComboBox list = Assert.IsType<DataGridViewComboBoxEditingControl>(grid.EditingControl);
+                Assert.True(list.DroppedDown);
+                list.SelectedItem = "RefIn";
+                grid.EndEdit();
+                Assert.Equal("RefIn", instrument.SelectSingleNode(".//*[@propertyName='ReferenceClock']/@propertyValue").Value);
             }
         }
 
