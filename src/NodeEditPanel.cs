@@ -51,6 +51,7 @@ namespace NationalInstruments.PinMapFramework.Editor
         private void CreateRows(List<NodeFields> fields)
         {
             tableLayoutPanel.SuspendLayout();
+            bool panelHadFocus = ContainsFocus;
             foreach (Control control in tableLayoutPanel.Controls.Cast<Control>().ToList())
             {
                 control.Dispose();
@@ -84,6 +85,11 @@ namespace NationalInstruments.PinMapFramework.Editor
             }
             tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Percent, 100));
             tableLayoutPanel.ResumeLayout(true);
+            if (panelHadFocus)
+            {
+                // Keys keep reaching the editor when the focused control was in the rows made before.
+                Focus();
+            }
         }
 
         private void AddRow(Label label, Control control, bool fillsPanel)

@@ -18,7 +18,11 @@ namespace PinMapEditor.Tests
             {
                 fixture.Editor.Show();
                 Assert.Contains(NodeFields.DCPowerUpgradeToChannelExpansion, fixture.Select(fixture.Find("NIDCPowerInstrument", "SMU2")).ShownFields);
-                fixture.FindControl<Button>("Upgrade to channel groups").PerformClick();
+                Button upgrade = fixture.FindControl<Button>("Upgrade to channel groups");
+                Assert.True(upgrade.Focus());
+                upgrade.PerformClick();
+                // The keys keep reaching the editor.
+                Assert.True(fixture.Editor.ContainsFocus);
 
                 Assert.Contains("<NIDCPowerInstrument name=\"SMU2\" numberOfChannels=\"2\">\n      <ChannelGroup name=\"CommonDCPowerChannelGroup\" channels=\"0-1\" />",
                     fixture.Controller.GetXml().Replace("\r\n", "\n"));
