@@ -484,6 +484,8 @@ namespace NationalInstruments.PinMapFramework.Editor
                 {
                     comboBox.DropDownStyle = ComboBoxStyle.DropDown;
                     comboBox.TextChanged += ChannelComboBoxTextChanged;
+                    // Typing replaces the cell's text; Mono's editing control does not select it when the edit starts.
+                    comboBox.SelectAll();
                 }
                 else
                 {

@@ -29,6 +29,14 @@ namespace PinMapEditor.Tests
                 Application.DoEvents();
                 Assert.Contains("<Connection pin=\"VDD\" siteNumber=\"1\" instrument=\"SMU1\" channel=\"2\" />", fixture.Controller.GetXml());
 
+                // A channel typed into a cell that holds one replaces it.
+                grid.CurrentCell = Cell(grid, "VDD", "Site 1 Channel");
+                grid.BeginEdit(true);
+                ((ComboBox)grid.EditingControl).SelectedText = "3";
+                grid.EndEdit();
+                Application.DoEvents();
+                Assert.Contains("<Connection pin=\"VDD\" siteNumber=\"1\" instrument=\"SMU1\" channel=\"3\" />", fixture.Controller.GetXml());
+
                 // Clearing a cell removes the connection.
                 Cell(grid, "VDD", "Site 0 Channel").Value = "";
                 Application.DoEvents();
