@@ -82,6 +82,17 @@ namespace PinMapEditor.Tests
                 Assert.Equal("NIScopeInstrument", converted.LocalName);
                 Assert.Equal("Dig1", converted.Attributes["name"].Value);
                 Assert.Equal("NIScopeInstrument", fixture.Model.InstrumentTypes["Dig1"]);
+
+                // A choice in the panel's list, with the mouse, converts it once.
+                fixture.Editor.Show();
+                ComboBox typeList = fixture.FindControl<ComboBox>("Scope");
+                typeList.Select();
+                typeList.SelectedItem = "RFSA";
+                typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(typeList, new object[] { System.EventArgs.Empty });
+                Assert.Equal("NIRFSAInstrument", fixture.Find("Instruments").ChildNodes[1].LocalName);
+                fixture.Controller.Undo();
+                Assert.Equal("NIScopeInstrument", fixture.Find("Instruments").ChildNodes[1].LocalName);
             }
         }
 
@@ -169,6 +180,15 @@ namespace PinMapEditor.Tests
                 editor.SetFieldValue(null, NodeFields.NumberOfSites, "4", false);
                 Assert.Equal(new[] { "0", "1", "2", "3" }, editor.GetPossibleDisplayValues(NodeFields.SiteNumber, false));
                 editor.SetFieldValue(null, NodeFields.NumberOfSites, "1", false);
+                Assert.Equal("1", editor.GetFieldDisplayValue(NodeFields.NumberOfSites));
+
+                // A value that is not a number changes nothing, and the field shows the number again.
+                fixture.Editor.Show();
+                TextBox numberOfSites = fixture.FindControl<TextBox>("1");
+                numberOfSites.Select();
+                numberOfSites.Text = "x";
+                fixture.FindControl<TreeView>().Select();
+                Assert.Equal("1", numberOfSites.Text);
                 Assert.Equal("1", editor.GetFieldDisplayValue(NodeFields.NumberOfSites));
             }
         }
