@@ -169,7 +169,7 @@ namespace NationalInstruments.PinMapFramework.Editor
                 }
                 bool takesChildren = NodeEditor.Create(child, ModelLibrary).GetInsertChildNodeDisplayText != null;
                 XmlNode insertHere = child.ChildNodes.OfType<InsertHereNode>().FirstOrDefault();
-                if (takesChildren && insertHere != child.LastChild)
+                if (takesChildren && (insertHere == null || insertHere != child.LastChild))
                 {
                     child.AppendChild(insertHere ?? new InsertHereNode(child.OwnerDocument));
                 }
@@ -393,8 +393,8 @@ namespace NationalInstruments.PinMapFramework.Editor
         }
 
         /// <summary>
-        /// Gets the menu of the selected node: its insertion items, its parent's insertion and conversion items,
-        /// and Cut, Copy, Paste and Delete as its node editor allows.
+        /// Gets the menu of the selected node: its insertion items, its parent's insertion items, its parent's
+        /// conversion items unless it is a placeholder or a comment, and Cut, Copy, Paste and Delete as its node editor allows.
         /// </summary>
         public ContextMenuStrip GetContextMenu()
         {
@@ -408,7 +408,10 @@ namespace NationalInstruments.PinMapFramework.Editor
             if (mSelectedNode.ParentNode != GetRootNode())
             {
                 AddMenuItems(menu, nodeEditor.GetParentInsertionActions("FileEditingController:GetContextMenu:ParentInsertion"));
-                AddMenuItems(menu, nodeEditor.GetParentConversionActions("FileEditingController:GetContextMenu:ParentConversion"));
+                if (mSelectedNode.LocalName != PinMapXmlNodes.InsertHere && mSelectedNode.LocalName != PinMapXmlNodes.Comment)
+                {
+                    AddMenuItems(menu, nodeEditor.GetParentConversionActions("FileEditingController:GetContextMenu:ParentConversion"));
+                }
             }
             if (menu.Items.Count > 0)
             {
@@ -474,6 +477,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             return true;
         }
 
+        /// <summary>Reads the clipboard's node, without the namespace declaration its text carries, so it is written like the nodes around it.</summary>
         private XmlNode GetClipboardNode()
         {
             if (GetRootNode() == null || !Clipboard.ContainsText())
@@ -484,6 +488,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             {
                 XmlDocumentFragment fragment = mModel.Document.CreateDocumentFragment();
                 fragment.InnerXml = Clipboard.GetText();
+                (fragment.FirstChild as XmlElement)?.RemoveAttribute("xmlns");
                 return fragment.ChildNodes.Count == 1 ? fragment.FirstChild : null;
             }
             catch (XmlException)

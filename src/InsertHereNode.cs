@@ -19,12 +19,17 @@ namespace NationalInstruments.PinMapFramework.Editor
             return new InsertHereNode(OwnerDocument);
         }
 
-        /// <summary>Removes the placeholders below a node, as from a copy that is written out.</summary>
+        /// <summary>
+        /// Removes the placeholders below a node, as from a copy that is written out;
+        /// an element left without children is written as an empty tag.
+        /// </summary>
         internal static void RemoveAll(XmlNode node)
         {
             foreach (XmlNode insertHere in node.SelectNodes(".//*[local-name()='InsertHere']").Cast<XmlNode>().ToList())
             {
-                insertHere.ParentNode.RemoveChild(insertHere);
+                XmlElement parent = (XmlElement)insertHere.ParentNode;
+                parent.RemoveChild(insertHere);
+                parent.IsEmpty = !parent.HasChildNodes;
             }
         }
     }

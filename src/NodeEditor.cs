@@ -920,7 +920,7 @@ namespace NationalInstruments.PinMapFramework.Editor
         {
             String instrumentBeingDeleted = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.name);
 
-            // remove connections to the instrument being deleted
+            // remove connections to the instrument being deleted, and the routes through it as a multiplexer
             DeleteNodes(node => {
                 String localName = node.LocalName;
                 if (localName == PinMapXmlNodes.Connection ||
@@ -933,6 +933,11 @@ namespace NationalInstruments.PinMapFramework.Editor
                     {
                         return true;
                     }
+                }
+                if (localName == PinMapXmlNodes.MultiplexedDUTPinRoute &&
+                    PinMapEditingModel.GetAttributeValueOrEmptyString(node, PinMapXmlAttributes.multiplexer) == instrumentBeingDeleted)
+                {
+                    return true;
                 }
                 if (localName == PinMapXmlNodes.RelayConnection ||
                     localName == PinMapXmlNodes.SystemRelayConnection

@@ -634,20 +634,21 @@ namespace NationalInstruments.PinMapFramework.Editor
             {
                 Rectangle nodeBounds = this.treeView.SelectedNode.Bounds;
                 NodeEditor nodeEditor = NodeEditor.Create(IFileEditingController, IFileEditingController.SelectedNode);
+                // The menus are shown once the key is handled: Mono's menu key handling fails on a menu shown within KeyDown.
                 switch (e.KeyCode)
                 {
                     case Keys.C:
                         if (IFileEditingController.SelectedNode.LocalName != PinMapXmlNodes.InsertHere &&
                             IFileEditingController.SelectedNode.LocalName != PinMapXmlNodes.Comment)
                         {
-                            nodeEditor.GetParentConversionActions("PinMapFileTreeView:treeView_KeyDown")
-                                .Show(this, nodeBounds.Left, nodeBounds.Bottom);
+                            treeView.BeginInvoke(new Action(() => nodeEditor.GetParentConversionActions("PinMapFileTreeView:treeView_KeyDown")
+                                .Show(this, nodeBounds.Left, nodeBounds.Bottom)));
                             e.SuppressKeyPress = true;
                         }
                         break;
                     case Keys.I:
-                        nodeEditor.GetParentInsertionActions("PinMapFileTreeView:treeView_KeyDown")
-                                .Show(this, nodeBounds.Left, nodeBounds.Bottom);
+                        treeView.BeginInvoke(new Action(() => nodeEditor.GetParentInsertionActions("PinMapFileTreeView:treeView_KeyDown")
+                                .Show(this, nodeBounds.Left, nodeBounds.Bottom)));
                         e.SuppressKeyPress = true;
                         break;
                 }
@@ -906,7 +907,7 @@ namespace NationalInstruments.PinMapFramework.Editor
                         targetNodeEditor = NodeEditor.Create(IFileEditingController, targetNode);
                         sourceNodeEditor = NodeEditor.Create(IFileEditingController, draggedNode);
 
-                        bool dragMayBeCopy = (e.KeyState & 8) != 0; // CTRL+mouse
+                        bool dragMayBeCopy = (e.KeyState & 8) != 0 || (ModifierKeys & Keys.Control) != 0; // CTRL+mouse; Mono passes KeyState 0
                         if (dragMayBeCopy)
                         {
                             // CanPaste is checked against a clone made by the editing model, so a

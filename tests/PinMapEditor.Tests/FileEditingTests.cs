@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml;
 using NationalInstruments.PinMapFramework.Editor;
 using Xunit;
@@ -42,6 +43,24 @@ namespace PinMapEditor.Tests
                 Assert.Equal("Pin Map Editor", fixture.Editor.Text);
                 string[] sections = fixture.Controller.GetRootNode().ChildNodes.Cast<XmlNode>().Select(node => node.LocalName).ToArray();
                 Assert.Equal(new[] { "Instruments", "Pins", "PinGroups", "Sites", "Relays", "RelayGroups", "RelayConfigurations", "Connections" }, sections);
+            }
+        }
+
+        [Fact]
+        public void EveryElementThatTakesChildrenHasItsPlaceholderAlsoWhenEmpty()
+        {
+            using (var fixture = new EditorFixture(Regex.Replace(EditorFixture.SamplePinMap, "<PinGroups>.*</PinGroups>", "<PinGroups />", RegexOptions.Singleline)))
+            {
+                string xml = fixture.Controller.GetXml();
+                Assert.Contains("<PinGroups />", xml);
+                Assert.IsType<InsertHereNode>(fixture.Find("PinGroups").LastChild);
+
+                fixture.Select(fixture.Find("PinGroups"));
+                EditorFixture.Click(fixture.Controller.GetContextMenu(), "Pin Group");
+                Assert.IsType<InsertHereNode>(fixture.Controller.SelectedNode.LastChild);
+
+                fixture.Controller.New(true);
+                Assert.All(fixture.Controller.GetRootNode().ChildNodes.Cast<XmlNode>(), section => Assert.IsType<InsertHereNode>(section.LastChild));
             }
         }
 

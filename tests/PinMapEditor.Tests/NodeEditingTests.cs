@@ -101,6 +101,37 @@ namespace PinMapEditor.Tests
         }
 
         [Fact]
+        public void DeletingAnRFPortModuleDeletesItsRoutes()
+        {
+            using (var fixture = new EditorFixture(EditorFixture.SamplePinMap
+                .Replace("<Instruments>", "<Instruments>\n    <NI5530RFPortModule name=\"Port1\" />")
+                .Replace("<Connections>", "<Connections>\n    <MultiplexedConnection instrument=\"Dig1\" channel=\"2\">\n      <MultiplexedDUTPinRoute pin=\"A0\" siteNumber=\"1\" multiplexer=\"Port1\" routeName=\"R\" />\n    </MultiplexedConnection>")))
+            {
+                Assert.Null(fixture.Model.RuntimeError);
+                fixture.Select(fixture.Find("NI5530RFPortModule"));
+                Assert.True(fixture.Controller.Cut(true));
+                Assert.DoesNotContain("Port1", fixture.Controller.GetXml());
+                Assert.Null(fixture.Model.RuntimeError);
+            }
+        }
+
+        [Fact]
+        public void PlaceholdersAndCommentsOfferNoConversion()
+        {
+            using (var fixture = new EditorFixture(EditorFixture.SamplePinMap.Replace("<Instruments>", "<Instruments><!--note-->")))
+            {
+                // The parent's insertion items and conversion items both offer "RFSA".
+                fixture.Select(fixture.Find("NIDigitalPatternInstrument"));
+                Assert.Equal(2, fixture.Controller.GetContextMenu().Items.Cast<ToolStripItem>().Count(item => item.Text == "RFSA"));
+                foreach (XmlNode node in new[] { fixture.Find("Instruments").LastChild, fixture.Find("Instruments").FirstChild })
+                {
+                    fixture.Select(node);
+                    Assert.Equal(1, fixture.Controller.GetContextMenu().Items.Cast<ToolStripItem>().Count(item => item.Text == "RFSA"));
+                }
+            }
+        }
+
+        [Fact]
         public void SectionsCannotBeCutOrCopied()
         {
             using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
@@ -140,6 +171,7 @@ namespace PinMapEditor.Tests
                 Assert.True(fixture.Controller.Paste(null, true));
                 Assert.Equal("A1", fixture.Controller.SelectedNode.Attributes["name"].Value);
                 Assert.Same(a0, fixture.Controller.SelectedNode.PreviousSibling);
+                Assert.Contains("<DUTPin name=\"A1\" />", fixture.Controller.GetXml());
             }
         }
 
