@@ -281,6 +281,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             SuspendLayout();
             mEditorPanel.SuspendLayout();
 
+            bool panelHadFocus = mEditorPanel.ContainsFocus;
             DisposeControlsOnEditorPanel();
             mEditorPanel.VerticalScroll.Value = mEditorPanel.VerticalScroll.Minimum;
             mNodeEditor = nodeEditor;
@@ -302,6 +303,11 @@ namespace NationalInstruments.PinMapFramework.Editor
             mEditorPanel.PerformLayout();
             ResumeLayout();
             PerformLayout();
+            if (panelHadFocus)
+            {
+                // Keys keep reaching the editor when the focused control was in the grids made before.
+                mEditorPanel.Focus();
+            }
         }
 
         internal void ResizeControls()
@@ -340,6 +346,8 @@ namespace NationalInstruments.PinMapFramework.Editor
             {
                 Control control = mEditorPanel.Controls[0];
                 mEditorPanel.Controls.RemoveAt(0);
+                // Under Mono, a grid whose edit made the grids again takes the focus back when the edit ends.
+                control.Visible = false;
                 mControlsToDispose.Add(control);
             }
         }
@@ -520,7 +528,8 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         private void table_CellValueChanged(object sender, DataGridViewCellEventArgs arguments)
         {
-            if (sender is DataGridView table)
+            // Under Mono, a grid removed while its edit is committed commits it again: only the shown grids write.
+            if (sender is DataGridView table && table.Parent == mEditorPanel)
             {
                 IPropertyCell cell = (IPropertyCell)table[arguments.ColumnIndex, arguments.RowIndex];
                 mNodeEditor.UpdateModelBasedInstrumentResourceProperty(cell.PropertyNode,  cell.PropertyName, cell.PropertyValue);

@@ -69,12 +69,18 @@ namespace PinMapEditor.Tests
             {
                 fixture.Editor.Show();
                 XmlNode instrument = InsertModelBasedInstrument(fixture, "SampleRFTransceiver");
+                Assert.True(fixture.FindControl<DataGridView>("Transmitter").Focus());
                 Type(fixture.FindControl<DataGridView>("Transmitter"), 2, "-20");
                 Assert.Equal("-20", instrument.SelectSingleNode(".//*[@propertyName='PowerLevel']/@propertyValue").Value);
 
                 Type(fixture.FindControl<DataGridView>("Receiver"), 1, "many");
                 Assert.Equal("many", instrument.SelectSingleNode(".//*[@propertyName='NumberOfAverages']/@propertyValue").Value);
                 Assert.NotEmpty(fixture.FindControl<DataGridView>("Receiver")[1, 1].ErrorText);
+
+                // The keys keep reaching the editor, and one undo takes the edit back.
+                Assert.True(fixture.Editor.ContainsFocus);
+                fixture.Controller.Undo();
+                Assert.Contains("\"NumberOfAverages\" propertyValue=\"10\"", fixture.Controller.GetXml());
             }
         }
 
