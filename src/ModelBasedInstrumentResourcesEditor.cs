@@ -116,6 +116,13 @@ namespace NationalInstruments.PinMapFramework.Editor
                 PropertyName = property.Name;
             }
 
+            public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+            {
+                base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+                // Mono leaves a list filled from a DataSource on its first choice.
+                ((ComboBox)DataGridView.EditingControl).SelectedItem = initialFormattedValue;
+            }
+
             private static string[] GetChoices(IBoolProperty property)
             {
                 return property.BoolValueElements.Select(element => element.StringValue).ToArray();
@@ -528,12 +535,11 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         private void table_CellValueChanged(object sender, DataGridViewCellEventArgs arguments)
         {
-            // Under Mono, a grid removed while its edit is committed commits it again: only the shown grids write.
-            if (sender is DataGridView table && table.Parent == mEditorPanel)
+            // Mono raises CellValueChanged for a value that did not change too, e.g. when a removed grid commits its edit again.
+            if (sender is DataGridView table && table[arguments.ColumnIndex, arguments.RowIndex] is IPropertyCell cell
+                && cell.PropertyValue != PinMapEditingModel.GetAttributeValueOrEmptyString(cell.PropertyNode, PinMapXmlAttributes.propertyValue))
             {
-                IPropertyCell cell = (IPropertyCell)table[arguments.ColumnIndex, arguments.RowIndex];
                 mNodeEditor.UpdateModelBasedInstrumentResourceProperty(cell.PropertyNode,  cell.PropertyName, cell.PropertyValue);
-                table[arguments.ColumnIndex, arguments.RowIndex].ErrorText = GetValidationErrorForProperty(table.Name, cell.PropertyName);
             }
         }
 
@@ -544,6 +550,7 @@ namespace NationalInstruments.PinMapFramework.Editor
                 // Where the commit of the cell left made the grids again, the click goes to the cell of the new grid.
                 if (table != clicked)
                 {
+                    table.Focus();
                     table.CurrentCell = table[arguments.ColumnIndex, arguments.RowIndex];
                 }
                 table.BeginEdit(true);

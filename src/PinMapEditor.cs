@@ -40,6 +40,9 @@ namespace NationalInstruments.PinMapFramework.Editor
         private int mXmlSelectionLengthBeforeEdit;
         private int mXmlSelectionStartAfterEdit;
         private int mXmlSelectionLengthAfterEdit;
+
+        // Set when the form handled Ctrl+Z or Ctrl+Y, so that the character of that key press is dropped.
+        private bool mSuppressKeyPress;
         #endregion Fields
 
         #region Controls
@@ -789,18 +792,30 @@ namespace NationalInstruments.PinMapFramework.Editor
                 if (e.KeyCode == Keys.Z && this.IFileEditingController.CanUndo())
                 {
                     this.IFileEditingController.Undo();
-                    e.SuppressKeyPress = true;
+                    e.Handled = mSuppressKeyPress = true;
                 }
                 else if (e.KeyCode == Keys.Y && this.IFileEditingController.CanRedo())
                 {
                     this.IFileEditingController.Redo();
-                    e.SuppressKeyPress = true;
+                    e.Handled = mSuppressKeyPress = true;
                 }
             }
             else if (e.KeyCode == Keys.F1)
             {
                 mEngineProvider.DisplayPinMapEditorHelpTopic();
             }
+        }
+
+        private void PinMapEditor_KeyPress(object sender, KeyPressEventArgs e)
+        {
+            // Not SuppressKeyPress: Mono keeps it for the characters of later keys that the form does not preview,
+            // such as those typed into a grid's cell.
+            e.Handled = mSuppressKeyPress;
+        }
+
+        private void PinMapEditor_KeyUp(object sender, KeyEventArgs e)
+        {
+            mSuppressKeyPress = false;
         }
 
         private void HiliteXmlError(int lineNumber)
@@ -1198,6 +1213,8 @@ namespace NationalInstruments.PinMapFramework.Editor
             this.Text = "PinMapEditor";
             this.FormClosing += new FormClosingEventHandler(this.PinMapEditor_FormClosing);
             this.KeyDown += new KeyEventHandler(this.PinMapEditor_KeyDown);
+            this.KeyPress += new KeyPressEventHandler(this.PinMapEditor_KeyPress);
+            this.KeyUp += new KeyEventHandler(this.PinMapEditor_KeyUp);
             this.Resize += new EventHandler(this.PinMapEditor_Resize);
             this.outermostSplitContainer.Panel1.ResumeLayout(false);
             this.outermostSplitContainer.Panel2.ResumeLayout(false);
