@@ -214,5 +214,25 @@ namespace PinMapEditor.Tests
                 Assert.DoesNotContain("\"K3\"", fixture.Controller.GetXml());
             }
         }
+
+        [Fact]
+        public void KeysTypedAfterCtrlZReachTheFocusedControl()
+        {
+            using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
+            {
+                const int WM_KEYDOWN = 0x100, WM_KEYUP = 0x101, WM_CHAR = 0x102;
+                // The editor previews each key message sent to any of its controls.
+                Func<int, Keys, bool> preview = (message, keys) => (bool)typeof(Control).GetMethod("ProcessKeyEventArgs", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(fixture.Editor, new object[] { Message.Create(fixture.Editor.Handle, message, (IntPtr)(int)keys, IntPtr.Zero) });
+                fixture.Select(fixture.Find("DUTPin", "A0")).SetFieldValue(null, NodeFields.Name, "A1", false);
+
+                Assert.True(preview(WM_KEYDOWN, Keys.Control | Keys.Z));
+                Assert.Contains("\"A0\"", fixture.Controller.GetXml());
+                Assert.True(preview(WM_CHAR, (Keys)26));
+                preview(WM_KEYUP, Keys.Control | Keys.Z);
+                // A grid's cell in edit does not pass its key downs to the editor, only its characters.
+                Assert.False(preview(WM_CHAR, (Keys)'5'));
+            }
+        }
     }
 }

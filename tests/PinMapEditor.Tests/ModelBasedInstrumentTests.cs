@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
@@ -85,6 +86,27 @@ namespace PinMapEditor.Tests
         }
 
         [Fact]
+        public void AChoiceCellsListOpensOnItsValueAndLeavingItChangesNothing()
+        {
+            using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
+            {
+                fixture.Editor.Show();
+                XmlNode instrument = InsertModelBasedInstrument(fixture, "SampleRFTransceiver");
+                XmlNode clock = instrument.SelectSingleNode(".//*[@propertyName='ReferenceClock']");
+                NodeEditor.Create(fixture.Controller, instrument).UpdateModelBasedInstrumentResourceProperty(clock, "ReferenceClock", "RefIn");
+                DataGridView grid = fixture.FindControl<DataGridView>("Transmitter");
+                grid.Focus();
+                grid.CurrentCell = grid[1, 4];
+                grid.BeginEdit(true);
+                Assert.Equal("RefIn", ((ComboBox)grid.EditingControl).SelectedItem);
+
+                grid.EndEdit();
+                fixture.Controller.Undo();
+                Assert.Contains("\"ReferenceClock\" propertyValue=\"OnboardClock\"", fixture.Controller.GetXml());
+            }
+        }
+
+        [Fact]
         public void AClickAfterAChoiceIsCommittedOpensTheNextCellsList()
         {
             using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
@@ -92,22 +114,59 @@ namespace PinMapEditor.Tests
                 fixture.Editor.Show();
                 XmlNode instrument = InsertModelBasedInstrument(fixture, "SampleRFTransceiver");
                 DataGridView grid = fixture.FindControl<DataGridView>("Transmitter");
+                grid.Focus();
                 grid.CurrentCell = grid[1, 3];
                 grid.BeginEdit(true);
                 ((ComboBox)grid.EditingControl).SelectedItem = "true";
 
-                // A click on the next cell commits the choice, which makes the grids again, then opens the cell's list.
-                grid.CurrentCell = grid[1, 4];
+                // A click into the other grid commits the choice, which makes the grids again, then opens the cell's list.
+                DataGridView clicked = fixture.FindControl<DataGridView>("Receiver");
+                clicked.Focus();
+                clicked.CurrentCell = clicked[1, 3];
                 typeof(DataGridView).GetMethod("OnCellMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(1, 4, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
+                    .Invoke(clicked, new object[] { new DataGridViewCellMouseEventArgs(1, 3, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
                 Assert.Equal("true", instrument.SelectSingleNode(".//*[@propertyName='OutputEnabled']/@propertyValue").Value);
 
-                grid = fixture.FindControl<DataGridView>("Transmitter");
+                grid = fixture.FindControl<DataGridView>("Receiver");
                 ComboBox list = Assert.IsType<DataGridViewComboBoxEditingControl>(grid.EditingControl);
                 Assert.True(list.DroppedDown);
-                list.SelectedItem = "RefIn";
-                grid.EndEdit();
-                Assert.Equal("RefIn", instrument.SelectSingleNode(".//*[@propertyName='ReferenceClock']/@propertyValue").Value);
+                list.SelectedItem = "false";
+                fixture.FindControl<DataGridView>("Transmitter").Focus();
+                Assert.Equal("false", instrument.SelectSingleNode(".//*[@propertyName='PreampEnabled']/@propertyValue").Value);
+            }
+        }
+
+        [Fact]
+        public void AFilePickedRightAfterAListChoiceIsWrittenToo()
+        {
+            using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
+            using (var timer = new Timer { Interval = 50 })
+            {
+                fixture.Editor.Show();
+                XmlNode instrument = InsertModelBasedInstrument(fixture, "SampleRFTransceiver");
+                string file = Path.Combine(Path.GetDirectoryName(fixture.FilePath), "calibration.s2p");
+                File.WriteAllText(file, string.Empty);
+                // Picks the file in the open file dialog, as a user does: types its path and presses Open.
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(form => form != fixture.Editor && form.Visible).ToList())
+                    {
+                        dialog.ActiveControl.Text = file;
+                        dialog.AcceptButton.PerformClick();
+                    }
+                };
+                timer.Start();
+                DataGridView grid = fixture.FindControl<DataGridView>("Receiver");
+                grid.Focus();
+                grid.CurrentCell = grid[1, 3];
+                grid.BeginEdit(true);
+                ((ComboBox)grid.EditingControl).SelectedItem = "false";
+                grid.Refresh();
+
+                grid.Controls.OfType<Button>().Single(button => button.Bounds.IntersectsWith(grid.GetCellDisplayRectangle(1, 4, false))).PerformClick();
+                Assert.Contains("\"PreampEnabled\" propertyValue=\"false\"", fixture.Controller.GetXml());
+                Assert.Contains("\"CalibrationFile\" propertyValue=\"calibration.s2p\"", fixture.Controller.GetXml());
+                File.Delete(file);
             }
         }
 
