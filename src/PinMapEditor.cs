@@ -41,7 +41,7 @@ namespace NationalInstruments.PinMapFramework.Editor
         private int mXmlSelectionStartAfterEdit;
         private int mXmlSelectionLengthAfterEdit;
 
-        // Set when the form handled Ctrl+Z or Ctrl+Y, so that the character of that key press is dropped.
+        // Set from a Ctrl+Z or Ctrl+Y that the form handled to its key up, so that the characters of that key are dropped.
         private bool mSuppressKeyPress;
         #endregion Fields
 
