@@ -63,6 +63,15 @@ namespace PinMapEditor.Tests
             grid.EndEdit();
         }
 
+        /// <summary>Starts the edit of the property's cell, as a click on it does, and gives its editing control.</summary>
+        private static Control BeginEdit(DataGridView grid, int row)
+        {
+            grid.Focus();
+            grid.CurrentCell = grid[1, row];
+            grid.BeginEdit(true);
+            return grid.EditingControl;
+        }
+
         [Fact]
         public void TypingIntoTheResourcesGridWritesThePropertyOrShowsItsError()
         {
@@ -95,10 +104,7 @@ namespace PinMapEditor.Tests
                 XmlNode clock = instrument.SelectSingleNode(".//*[@propertyName='ReferenceClock']");
                 NodeEditor.Create(fixture.Controller, instrument).UpdateModelBasedInstrumentResourceProperty(clock, "ReferenceClock", "RefIn");
                 DataGridView grid = fixture.FindControl<DataGridView>("Transmitter");
-                grid.Focus();
-                grid.CurrentCell = grid[1, 4];
-                grid.BeginEdit(true);
-                Assert.Equal("RefIn", ((ComboBox)grid.EditingControl).SelectedItem);
+                Assert.Equal("RefIn", ((ComboBox)BeginEdit(grid, 4)).SelectedItem);
 
                 grid.EndEdit();
                 fixture.Controller.Undo();
@@ -114,10 +120,7 @@ namespace PinMapEditor.Tests
                 fixture.Editor.Show();
                 XmlNode instrument = InsertModelBasedInstrument(fixture, "SampleRFTransceiver");
                 DataGridView grid = fixture.FindControl<DataGridView>("Transmitter");
-                grid.Focus();
-                grid.CurrentCell = grid[1, 3];
-                grid.BeginEdit(true);
-                ((ComboBox)grid.EditingControl).SelectedItem = "true";
+                ((ComboBox)BeginEdit(grid, 3)).SelectedItem = "true";
 
                 // A click into the other grid commits the choice, which makes the grids again, then opens the cell's list.
                 DataGridView clicked = fixture.FindControl<DataGridView>("Receiver");
@@ -157,10 +160,7 @@ namespace PinMapEditor.Tests
                 };
                 timer.Start();
                 DataGridView grid = fixture.FindControl<DataGridView>("Receiver");
-                grid.Focus();
-                grid.CurrentCell = grid[1, 3];
-                grid.BeginEdit(true);
-                ((ComboBox)grid.EditingControl).SelectedItem = "false";
+                ((ComboBox)BeginEdit(grid, 3)).SelectedItem = "false";
                 grid.Refresh();
 
                 grid.Controls.OfType<Button>().Single(button => button.Bounds.IntersectsWith(grid.GetCellDisplayRectangle(1, 4, false))).PerformClick();
