@@ -58,7 +58,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             {
                 Object formattedValue = base.GetFormattedValue(
                     value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
-                return value;
+                return formattedValue;
             }
             catch (ArgumentException)
             { // value is not null, but it is not in ComboBoxItems list

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace NationalInstruments.PinMapFramework.Editor
@@ -114,7 +115,9 @@ namespace NationalInstruments.PinMapFramework.Editor
                 flowLayoutPanel.SuspendLayout();
                 flowLayoutPanel.Width = insertionGroupBox.Width - 2 * (flowLayoutPanel.Left - insertionGroupBox.Left);
                 flowLayoutPanel.Height = 10000;
+                List<Control> oldButtons = flowLayoutPanel.Controls.Cast<Control>().ToList();
                 flowLayoutPanel.Controls.Clear();
+                oldButtons.ForEach(oldButton => oldButton.Dispose());
 
                 // Add a button for each entry
                 foreach (Button button in buttons)
@@ -125,6 +128,11 @@ namespace NationalInstruments.PinMapFramework.Editor
                     flowLayoutPanel.Controls.Add(button);
                 }
                 flowLayoutPanel.ResumeLayout(true);
+                UpdateHeights();
+            }
+            else
+            {
+                buttons.ForEach(button => button.Dispose());
             }
         }
 

@@ -247,7 +247,10 @@ namespace NationalInstruments.PinMapFramework.Editor
                 buttonBounds.Width -= userBounds.Width;
                 buttonBounds.Height -= 1;
 
-                graphics.FillRectangle(new SolidBrush(Control.DefaultBackColor), cellBounds);
+                using (SolidBrush brush = new SolidBrush(Control.DefaultBackColor))
+                {
+                    graphics.FillRectangle(brush, cellBounds);
+                }
 
                 base.Paint(graphics, clipBounds, userBounds, rowIndex, cellState, value, formattedValue, errorText, cellStyle, advancedBorderStyle, paintParts);
 
@@ -530,7 +533,14 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         private void mEditorPanel_Scroll(object sender, ScrollEventArgs arguments)
         {
-            mEditorPanel.VerticalScroll.Value = arguments.NewValue;
+            if (arguments.ScrollOrientation == ScrollOrientation.VerticalScroll)
+            {
+                mEditorPanel.VerticalScroll.Value = arguments.NewValue;
+            }
+            else
+            {
+                mEditorPanel.HorizontalScroll.Value = arguments.NewValue;
+            }
         }
 
         private void table_CellValueChanged(object sender, DataGridViewCellEventArgs arguments)

@@ -471,7 +471,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             menuItem.Click += OnSave;
             menuItem.Enabled = this.IFileEditingController.Modified || this.IFileEditingController.IsNew();
             menu.Items.Add(LocalizedStrings.SaveAs).Click += OnSaveAs;
-            if (saveButton.PointToScreen(new Point(saveButton.Left, saveButton.Bottom)).Y + menu.Height >
+            if (saveButton.Parent.PointToScreen(new Point(saveButton.Left, saveButton.Bottom)).Y + menu.Height >
                 Screen.PrimaryScreen.WorkingArea.Height)
             {
                 // Display the menu above the button.
@@ -904,11 +904,11 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         private void errorTextBox_DoubleClick(object sender, EventArgs e)
         {
-            if (this.gotoErrorLineButton.Enabled)
+            if (this.gotoErrorLineButton.Visible)
             {
                 this.gotoErrorLineButton.PerformClick();
             }
-            else if (this.gotoRuntimeErrorLineButton.Enabled)
+            else if (this.gotoRuntimeErrorLineButton.Visible)
             {
                 this.gotoRuntimeErrorLineButton.PerformClick();
             }

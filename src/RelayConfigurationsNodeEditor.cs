@@ -117,7 +117,7 @@ namespace NationalInstruments.PinMapFramework.Editor
                     string name = GetName(data);
                     foreach (XmlNode child in Node.ChildNodes)
                     {
-                        if (data != child
+                        if (data != child && data.LocalName != PinMapXmlNodes.Comment
                             && name == PinMapEditingModel.GetAttributeValueOrEmptyString(child, PinMapXmlAttributes.relay))
                             return false;
                     }
