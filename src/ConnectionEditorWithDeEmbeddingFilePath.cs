@@ -149,11 +149,11 @@ namespace NationalInstruments.PinMapFramework.Editor
             IFileEditingController.IPinMapEditingModel.InstrumentModels.TryGetValue(instrument, out instrumentModel);
 
             bool instrumentModelSupportsDeembedding = false;
-            string targets3DEmbedding;
+            string targetsDeEmbedding;
 
-            if (IFileEditingController.ModelLibrary.TryGetModelPropertyValue(instrumentModel, "STS.Deembedding", out targets3DEmbedding))
+            if (IFileEditingController.ModelLibrary.TryGetModelPropertyValue(instrumentModel, "STS.Deembedding", out targetsDeEmbedding))
             {
-                bool.TryParse(targets3DEmbedding, out instrumentModelSupportsDeembedding);
+                bool.TryParse(targetsDeEmbedding, out instrumentModelSupportsDeembedding);
 
                 return instrumentModelSupportsDeembedding;
             }

@@ -38,9 +38,9 @@ namespace NationalInstruments.PinMapFramework.Editor
                 string instrument = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.instrument);
                 string channel = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.channel);
 
-                string dutPin = Append(Append(pin, site, ":"), Append(instrument, channel, ":"), " -> ");
+                string description = Append(Append(pin, site, ":"), Append(instrument, channel, ":"), " -> ");
                 string connectionType = TextLocalizer.GetLocalizedStringFromPropertyName(Node.LocalName);
-                return dutPin.Length == 0 ? connectionType : connectionType + " {" + dutPin + "}";
+                return description.Length == 0 ? connectionType : connectionType + " {" + description + "}";
             }
         }
 

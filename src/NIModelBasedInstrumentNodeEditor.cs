@@ -121,12 +121,12 @@ namespace NationalInstruments.PinMapFramework.Editor
             //get instrument name from node and add new nodes
             string nameAttribute = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.name);
             PropertyItemList[] properties = this.IPinMapEditingModel.GetUserPropertiesForModelBasedInstrument(nameAttribute, targetModel);
-            foreach (PropertyItemList PropertyItemList in properties)
+            foreach (PropertyItemList propertyItemList in properties)
             {
-                if (PropertyItemList.Properties.Any())
+                if (propertyItemList.Properties.Any())
                 {
-                    XmlElement resourceElement = CreateResourceElement(Node, PropertyItemList.Name);
-                    foreach (NationalInstruments.PinMapFramework.InstrumentLibrary.ATML.IPropertyItem property in PropertyItemList.Properties)
+                    XmlElement resourceElement = CreateResourceElement(Node, propertyItemList.Name);
+                    foreach (NationalInstruments.PinMapFramework.InstrumentLibrary.ATML.IPropertyItem property in propertyItemList.Properties)
                     {
                         CreateModelBasedInstrumentUserDataElement(resourceElement, property.Name, property.StringValue);
                     }
@@ -141,9 +141,9 @@ namespace NationalInstruments.PinMapFramework.Editor
             if (xmlNode.OwnerDocument != null)
             {
                 XmlElement result = xmlNode.OwnerDocument.CreateElement(PinMapXmlNodes.NIModelBasedInstrumentResource, xmlNode.NamespaceURI);
-                XmlAttribute nameAttribute = xmlNode.OwnerDocument.CreateAttribute(PinMapXmlAttributes.resourceOwner);
-                nameAttribute.Value = resourceName;
-                result.Attributes.Append(nameAttribute);
+                XmlAttribute ownerAttribute = xmlNode.OwnerDocument.CreateAttribute(PinMapXmlAttributes.resourceOwner);
+                ownerAttribute.Value = resourceName;
+                result.Attributes.Append(ownerAttribute);
                 return result;
             }
             return null;

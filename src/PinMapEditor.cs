@@ -359,12 +359,12 @@ namespace NationalInstruments.PinMapFramework.Editor
             {
                 string title = LocalizedStrings.SelectPinMapFile;
                 string filter = LocalizedStrings.PinMapOpenFileFilter;
-                bool returnsRelativePath = Path.IsPathRooted(this.IFileEditingController.Path);
+                bool currentPathIsAbsolute = Path.IsPathRooted(this.IFileEditingController.Path);
 
                 string path, absolutePath;
 
                 if (mEngineProvider.OpenFileDialog(title, LocalizedStrings.Open, filter, 
-                    this.IFileEditingController.AbsolutePath, returnsRelativePath, out path, out absolutePath))
+                    this.IFileEditingController.AbsolutePath, currentPathIsAbsolute, out path, out absolutePath))
                 {
                     DoLoad(path, absolutePath);
                 }

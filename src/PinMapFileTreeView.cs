@@ -865,12 +865,12 @@ namespace NationalInstruments.PinMapFramework.Editor
         /// <returns>The drag action associated with the drag event</returns>
         private DragDropEffects GetDragAction(DragEventArgs e, out XmlNode sourceNode, out XmlNode targetNode)
         {
-            NodeEditor unusedSourceNodeEditor;
-            NodeEditor unusedTargetNodeEditor;
-            DragDropEffects dragAction = GetDragAction(e, out unusedSourceNodeEditor, out unusedTargetNodeEditor);
+            NodeEditor sourceNodeEditor;
+            NodeEditor targetNodeEditor;
+            DragDropEffects dragAction = GetDragAction(e, out sourceNodeEditor, out targetNodeEditor);
 
-            sourceNode = unusedSourceNodeEditor.Node;
-            targetNode = unusedTargetNodeEditor.Node;
+            sourceNode = sourceNodeEditor.Node;
+            targetNode = targetNodeEditor.Node;
 
             return dragAction;
         }

@@ -31,12 +31,12 @@ namespace NationalInstruments.PinMapFramework.Editor
         {
             get
             {
-                string pin = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.relay);
+                string relay = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.relay);
                 string site = PinMapXmlFileReader.StripWhiteSpaceFromConcatenatedSiteNumberString(PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.siteNumber));
                 string relayDriverModule = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.relayDriverModule);
                 string controlLine = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.controlLine);
 
-                string description = Append(Append(pin, site, ":"), Append(relayDriverModule, controlLine, ":"), " -> ");
+                string description = Append(Append(relay, site, ":"), Append(relayDriverModule, controlLine, ":"), " -> ");
                 string type = TextLocalizer.GetLocalizedStringFromPropertyName(Node.LocalName);
                 return description.Length == 0 ? type : type + " {" + description + "}";
             }

@@ -33,11 +33,11 @@ namespace NationalInstruments.PinMapFramework.Editor
         {
             get
             {
-                string pin = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.relay);
+                string relay = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.relay);
                 string relayDriverModule = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.relayDriverModule);
                 string controlLine = PinMapEditingModel.GetAttributeValueOrEmptyString(Node, PinMapXmlAttributes.controlLine);
 
-                string description = Append(pin, Append(relayDriverModule, controlLine, ":"), " -> ");
+                string description = Append(relay, Append(relayDriverModule, controlLine, ":"), " -> ");
                 string type = TextLocalizer.GetLocalizedStringFromPropertyName(Node.LocalName);
                 return description.Length == 0 ? type : type + " {" + description + "}";
             }

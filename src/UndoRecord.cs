@@ -69,31 +69,31 @@ namespace NationalInstruments.PinMapFramework.Editor
         /// <returns>List containing the positions at each level of the located node.</returns>
         public static List<int> GetNodeLocation(XmlNode levelToSearch, XmlNode nodeToFind)
         {
-            List<int> nodes = null;
+            List<int> location = null;
 
             if (levelToSearch != null)
             {
                 int nbNodes = levelToSearch.ChildNodes.Count;
-                for (int i = 0; nodes == null && i < nbNodes; ++i)
+                for (int i = 0; location == null && i < nbNodes; ++i)
                 {
                     XmlNode node = levelToSearch.ChildNodes[i];
 
                     if (node == nodeToFind)
                     {
-                        nodes = new List<int>();
-                        nodes.Add(i);
+                        location = new List<int>();
+                        location.Add(i);
                     }
                     else
                     {
-                        nodes = GetNodeLocation(node, nodeToFind);
-                        if (nodes != null)
+                        location = GetNodeLocation(node, nodeToFind);
+                        if (location != null)
                         {
-                            nodes.Insert(0, i);
+                            location.Insert(0, i);
                         }
                     }
                 }
             }
-            return nodes;
+            return location;
         }
 
         /// <summary>
