@@ -15,8 +15,7 @@ namespace NationalInstruments.PinMapFramework.Editor
         {
             if (mEditPanel == null)
             {
-                ConnectionsEditor editor = new ConnectionsEditor(this);
-                mEditPanel = editor;
+                mEditPanel = new ConnectionsEditor(this);
             }
             return mEditPanel;
         }

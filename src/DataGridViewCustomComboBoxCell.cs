@@ -56,9 +56,8 @@ namespace NationalInstruments.PinMapFramework.Editor
         {
             try
             {
-                Object formattedValue = base.GetFormattedValue(
+                return base.GetFormattedValue(
                     value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
-                return formattedValue;
             }
             catch (ArgumentException)
             { // value is not null, but it is not in ComboBoxItems list

@@ -224,10 +224,10 @@ namespace NationalInstruments.PinMapFramework.InstrumentLibrary
                     return new BoolProperty(name, defaultValue);
                 case "EnumProperty":
                     return new EnumProperty(name, defaultValue,
-                        element.Elements("Choice").Select(choice => (IValueElement)new ValueElement(GetAttribute(choice, "value"))).ToArray());
+                        element.Elements("Choice").Select(choice => new ValueElement(GetAttribute(choice, "value"))).ToArray());
                 case "FileProperty":
                     return new FileProperty(name, defaultValue,
-                        element.Elements("Extension").Select(extension => (IFileExtension)new FileExtension(GetAttribute(extension, "description"), GetAttribute(extension, "extension"))).ToArray(),
+                        element.Elements("Extension").Select(extension => new FileExtension(GetAttribute(extension, "description"), GetAttribute(extension, "extension"))).ToArray(),
                         string.Equals(GetAttribute(element, "useAbsolutePath"), "true", StringComparison.OrdinalIgnoreCase));
                 default:
                     throw new InstrumentLibraryException("unknown property element '" + element.Name.LocalName + "' in resource '" + GetAttribute(element.Parent, "name") + "'.");

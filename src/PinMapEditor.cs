@@ -845,8 +845,6 @@ namespace NationalInstruments.PinMapFramework.Editor
         // starting at zero-based line.
         private static bool GetLineExtent(string text, int line, out int start, out int length)
         {
-            int length2 = text.Length;
-
             int index = 0; // index within text
             int i = 0; // index including line terminators.
 
@@ -860,7 +858,7 @@ namespace NationalInstruments.PinMapFramework.Editor
                 start = 0;
             }
 
-            while (length < 0 && index < length2)
+            while (length < 0 && index < text.Length)
             {
                 if (matchedLine == line && start < 0)
                 {
@@ -877,7 +875,7 @@ namespace NationalInstruments.PinMapFramework.Editor
                     index++;
                     i++;
 
-                    if (index < length2)
+                    if (index < text.Length)
                     {
                         if (text[index - 1] == '\r' && text[index] == '\n')
                         {

@@ -16,8 +16,7 @@ namespace NationalInstruments.PinMapFramework.Editor
         {
             if (mEditPanel == null)
             {
-                UnsupportedNodePanel unsupportedNodePanel = new UnsupportedNodePanel();
-                mEditPanel = unsupportedNodePanel;
+                mEditPanel = new UnsupportedNodePanel();
             }
             return  mEditPanel;
         }
