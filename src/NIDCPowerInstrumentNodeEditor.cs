@@ -26,7 +26,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             if (insertingNewElement && (!this.IFileEditingController.IPinMapEditingModel.ContainsLegacyDCPowerInstruments))
             {                
                 string initialGroupRange = GetInitialChannelGroupGroupRange();
-                CreateChannelGroupElement(Node, "CommonDCPowerChannelGroup", initialGroupRange);
+                CreateChannelGroupElement(Node, NodeEditorConstants.DefaultDCPowerChannelGroupName, initialGroupRange);
             }
             if (this.IFileEditingController != null)
             {
@@ -67,7 +67,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             String nameAttribute = Node.Attributes[PinMapXmlAttributes.name].Value;
             this.mFileEditingController.IPinMapEditingModel.UpdateAllButSelectedFromLegacyDCPowerToDCPowerWithChannelGroups(nameAttribute);
             string initialGroupRange = GetInitialChannelGroupGroupRange();
-            CreateChannelGroupElement(Node, "CommonDCPowerChannelGroup", initialGroupRange);
+            CreateChannelGroupElement(Node, NodeEditorConstants.DefaultDCPowerChannelGroupName, initialGroupRange);
 
             HideField(NodeFields.DCPowerUpgradeToChannelExpansion);
             ShowField(NodeFields.ChannelGroups);

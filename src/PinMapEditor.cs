@@ -719,7 +719,7 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         private void xmlEditUpdateTimer_Tick(object sender, EventArgs e)
         {
-            if (((DateTime.Now.Ticks - mLastEditTime) / 10000L > 1000) && this.IFileEditingController.DirectXmlEditPending)
+            if (((DateTime.Now.Ticks - mLastEditTime) / TimeSpan.TicksPerMillisecond > 1000) && this.IFileEditingController.DirectXmlEditPending)
             {
                 CommitXmlText();
             }

@@ -807,7 +807,7 @@ namespace NationalInstruments.PinMapFramework.Editor
                 NodeEditor nodeEditor = NodeEditor.Create(IFileEditingController, xmlNode);
                 // Copy and Move are offered as the editor allows; when it allows neither, the
                 // effects stay None.
-                DragDropEffects dragDropEffects = 0;
+                DragDropEffects dragDropEffects = DragDropEffects.None;
                 if (nodeEditor.CanCopy())
                 {
                     dragDropEffects |= DragDropEffects.Copy;
@@ -826,7 +826,7 @@ namespace NationalInstruments.PinMapFramework.Editor
                 DoDragDrop(e.Item, dragDropEffects);
 
                 const int TVM_SETINSERTMARK = 0x111A;
-                SendMessage(new HandleRef(treeView, treeView.Handle), TVM_SETINSERTMARK, new IntPtr(0), new IntPtr(0)); // item handle == zero => clear the insert mark.
+                SendMessage(new HandleRef(treeView, treeView.Handle), TVM_SETINSERTMARK, IntPtr.Zero, IntPtr.Zero); // item handle == zero => clear the insert mark.
             }
         }
 
@@ -889,7 +889,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             targetNodeEditor = null;
             sourceNodeEditor = null;
             TreeNode targetTreeNode = null;
-            DragDropEffects result = 0;
+            DragDropEffects result = DragDropEffects.None;
 
             // Only a TreeNode carrying an XmlNode tag is accepted, so data dragged in from other
             // sources gives no effect and clears the insert mark.
@@ -931,7 +931,7 @@ namespace NationalInstruments.PinMapFramework.Editor
                                 result = DragDropEffects.Copy;
                             }
                         }
-                        else // result == 0
+                        else // result == DragDropEffects.None
                         {
                             targetTreeNode = null; // Only used to clear the insert mark.
                         }
@@ -944,7 +944,7 @@ namespace NationalInstruments.PinMapFramework.Editor
             // lParam is the target item's handle while a drop is possible and zero otherwise, so
             // the mark follows the pointer and disappears over invalid targets. A zero wParam
             // places the mark before the item.
-            SendMessage(new HandleRef(treeView, treeView.Handle), TVM_SETINSERTMARK, new IntPtr(0), result == 0 ? new IntPtr(0) : targetTreeNode.Handle);
+            SendMessage(new HandleRef(treeView, treeView.Handle), TVM_SETINSERTMARK, IntPtr.Zero, result == DragDropEffects.None ? IntPtr.Zero : targetTreeNode.Handle);
 
             return result;
         }
