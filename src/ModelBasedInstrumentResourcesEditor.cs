@@ -533,11 +533,12 @@ namespace NationalInstruments.PinMapFramework.Editor
 
         private void mEditorPanel_Scroll(object sender, ScrollEventArgs arguments)
         {
+            // Mono raises this event for either bar as a horizontal one and without the old value; the bar that moved takes its value after it.
             if (arguments.ScrollOrientation == ScrollOrientation.VerticalScroll)
             {
                 mEditorPanel.VerticalScroll.Value = arguments.NewValue;
             }
-            else
+            else if (arguments.OldValue >= 0)
             {
                 mEditorPanel.HorizontalScroll.Value = arguments.NewValue;
             }

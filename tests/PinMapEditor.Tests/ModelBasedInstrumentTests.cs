@@ -37,6 +37,26 @@ namespace PinMapEditor.Tests
         }
 
         [Fact]
+        public void AClickBelowTheThumbOfTheResourcesPanelsBarScrollsItDown()
+        {
+            using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
+            {
+                fixture.Editor.Show();
+                InsertModelBasedInstrument(fixture, "SampleRFTransceiver");
+                Panel panel = fixture.FindControl<Panel>("mEditorPanel");
+                // The panel's own vertical bar, clicked in its track below the thumb as a user does.
+                var bar = (ScrollBar)typeof(ScrollableControl).GetField("vscrollbar", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(panel);
+                var click = new MouseEventArgs(MouseButtons.Left, 1, bar.Width / 2, bar.Height - bar.Width - 2, 0);
+                foreach (string method in new[] { "OnMouseDown", "OnMouseUp" })
+                {
+                    typeof(Control).GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(bar, new object[] { click });
+                }
+                Assert.True(panel.VerticalScroll.Value > 0);
+                Assert.Equal(0, panel.HorizontalScroll.Value);
+            }
+        }
+
+        [Fact]
         public void AValueThatDoesNotFitItsPropertyIsARuntimeError()
         {
             using (var fixture = new EditorFixture(EditorFixture.SamplePinMap))
